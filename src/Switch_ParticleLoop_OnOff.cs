@@ -1,0 +1,29 @@
+/*
+ * On Awake, sets the loop flag of every particle system under each direct child, including
+ * inactive ones, to the LoopControler value chosen in the inspector.
+ */
+using UnityEngine;
+
+public class Switch_ParticleLoop_OnOff : MonoBehaviour {
+
+	public bool LoopControler=true;
+
+	void Awake () {
+
+		loopEffectControl (LoopControler);
+
+	}
+
+	void loopEffectControl(bool setLoop)
+	{
+		foreach (Transform GetBackgroundGameObject in transform) {
+
+			ParticleSystem[] allParticle = GetBackgroundGameObject.GetComponentsInChildren<ParticleSystem> (true);
+
+			foreach (ParticleSystem thisParticle in allParticle) {
+				
+				thisParticle.loop = setLoop;
+			}
+		}
+	}
+}
