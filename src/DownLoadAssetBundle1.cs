@@ -25,6 +25,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 
 
 	public string assetBundleList;
+	public string serverAddress = "http://203.0.113.10";//资源服务器地址
 	public int downloadID_type;
 
 	public int maxAssetLenth;
@@ -183,14 +184,14 @@ public class DownloadAssetBundle1 : MonoBehaviour
 	public void StartLoad1(string _assetbundleName)
 	{
 		assetBundleList = _assetbundleName;
-		m_assetPath = "http://203.0.113.10/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+assetBundleList;
+		m_assetPath = serverAddress + "/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+assetBundleList;
 		DownloadStart ();
 	}
 
 	public void StartLoad()
 	{
 		assetBundleList = assetbundleName;
-		m_assetPath = "http://203.0.113.10/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+assetBundleList;
+		m_assetPath = serverAddress + "/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+assetBundleList;
 		DownloadStart ();
 	}
 
@@ -681,7 +682,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 		for (int i = 0; i < dpsBundle.Length; i++)
 		{
 			Debug.Log(dps[i]);
-			string dUrl = "http://203.0.113.10/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+dps[i];
+			string dUrl = serverAddress + "/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+dps[i];
 
 			using (WWW www = WWW.LoadFromCacheOrDownload(dUrl, manifest.GetAssetBundleHash(dps[i])))
 			{
@@ -812,7 +813,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 		{
 			yield return null;
 		}
-		string dUrl = "http://203.0.113.10/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/" + GetLower(fileName);
+		string dUrl = serverAddress + "/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/" + GetLower(fileName);
 
 		using (WWW www = WWW.LoadFromCacheOrDownload(dUrl, manifest.GetAssetBundleHash(GetLower(fileName))))
 		{
@@ -1048,7 +1049,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 
 	IEnumerator DownloadSound()
 	{
-		WWW www = new WWW("http://203.0.113.10/a_resource/ar_resource/AudioList/5387.OGG");
+		WWW www = new WWW(serverAddress + "/a_resource/ar_resource/AudioList/5387.OGG");
 		yield return www;
 		Debug.Log("加载完成");
 		AudioClip m_downloadClip = www.GetAudioClip();

@@ -85,6 +85,7 @@ public class DownloadAssetBundle : MonoBehaviour
     public int downloadID;
     public LOADTYPE loadType;
     public string assetBundleList;
+    public string serverAddress = "http://203.0.113.10";//资源服务器地址
     private float loadIndexTimer;
     private int loadIndex;
     public DownloadAssetBundle1 creatBundle;
@@ -197,7 +198,7 @@ public class DownloadAssetBundle : MonoBehaviour
     {
 
         assetBundleList = _assetbundleName;
-            m_assetPath = "http://203.0.113.10/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + assetBundleList;
+            m_assetPath = serverAddress + "/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + assetBundleList;
 
             DownloadStart();
     }
@@ -206,7 +207,7 @@ public class DownloadAssetBundle : MonoBehaviour
     {
 
         assetBundleList = assetbundleName;
-        m_assetPath = "http://203.0.113.10/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + assetBundleList;
+        m_assetPath = serverAddress + "/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + assetBundleList;
 
         DownloadStart();
     }
@@ -611,7 +612,7 @@ public class DownloadAssetBundle : MonoBehaviour
         {
             Debug.Log(dps[i]);
 
-            string dUrl = "http://203.0.113.10/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + dps[i];
+            string dUrl = serverAddress + "/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + dps[i];
             using (WWW www = WWW.LoadFromCacheOrDownload(dUrl, manifest.GetAssetBundleHash(dps[i])))
             {
                 yield return www;
@@ -678,7 +679,7 @@ public class DownloadAssetBundle : MonoBehaviour
 			yield return null;
 		}
         
-        string url = "http://203.0.113.10/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + GetLower(fileName);
+        string url = serverAddress + "/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + GetLower(fileName);
         using (var www = WWW.LoadFromCacheOrDownload(url, manifest.GetAssetBundleHash(GetLower(fileName))))
         {
             yield return www;
@@ -843,7 +844,7 @@ public class DownloadAssetBundle : MonoBehaviour
     }
     IEnumerator DownloadSound()//下载声音的协程
     {
-        WWW www = new WWW("http://203.0.113.10/game/a_resource/ar_resource/AudioList/5387.OGG");
+        WWW www = new WWW(serverAddress + "/game/a_resource/ar_resource/AudioList/5387.OGG");
         yield return www;
         Debug.Log("加载完成");
 

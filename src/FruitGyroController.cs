@@ -23,9 +23,25 @@ public class FruitGyroController : MonoBehaviour
 
     private bool debug = true;
 
+    public static FruitGyroController gyroController;
+
     #endregion
 
+    protected void Awake()
+    {
+        gyroController = this;
+    }
+
     protected void Start()
+    {
+        Input.gyro.enabled = true;
+        AttachGyro();
+    }
+
+    /// <summary>
+    /// Attach and calibrate the gyro, as Start does.
+    /// </summary>
+    public void StartGyro()
     {
         Input.gyro.enabled = true;
         AttachGyro();

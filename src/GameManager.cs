@@ -318,6 +318,7 @@ public class GameManager : MonoBehaviour
     /// <param name="_id"></param>
     public void UpLevelGun(int _id)
     {
+        StartCoroutine(UpLevelGun_1(_id));
     }
     /// <summary>
     /// 升级枪
@@ -334,7 +335,7 @@ public class GameManager : MonoBehaviour
         firstGun.SetActive(false);
         firstGun = firstGunList[0];
         TurnGun(0);
-        GyroController.gyroController.StartGyro();
+        FruitGyroController.gyroController.StartGyro();
         uplevel_ui1.SetActive(false);
         startUI.alpha = 0;
         AllUI.alpha = 1;
@@ -1140,6 +1141,14 @@ public class GameManager : MonoBehaviour
 
     public void BossHitby(int i, int max, int cur)
     {
+        if (i == 0)
+        {
+            bossHP_us.value = cur / (float)max;
+        }
+        else
+        {
+            bossMP_us.value = cur / (float)max;
+        }
     }
 
     public void ShowBossData(bool isShow)
@@ -1349,7 +1358,6 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void CheckGameOver()
     {
-        if (BlackHoleDemage == "BlackHole")
         {
             if (npc_level.Count < 1)
             {
@@ -1377,12 +1385,12 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     curWave += 1;
+                    if (BlackHoleDemage != "BlackHole")
+                    {
+                        CreatNPC();
+                    }
                 }
 
-            }
-            if (BlackHoleDemage != "BlackHole")
-            {
-                CreatNPC();
             }
         }
     }

@@ -260,14 +260,14 @@ public class Moveing : MonoBehaviour
 		float Hp = DefensiveTowerGameManager.us.HeadTowerHp - (10 * _monsterAttack * Aggressivity/22);
 		print (Hp);
 		DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[12]);
-        Shuijing.color = new Color(1, 1, 1, 1);
+        Shuijing.color = new Color(1, 0, 0, 0);
         DefensiveTowerGameManager.us.SetHp(Hp);
-        // The material shows white for one second, then Rest_Color sets it to red with zero alpha.
+        // The material shows red for one second, then Rest_Color restores it to opaque white.
         Invoke("Rest_Color", 1);
     }
     void Rest_Color()
     {
-        Shuijing.color = new Color(1, 0, 0, 0);
+        Shuijing.color = new Color(1, 1, 1, 1);
     }
 
 }

@@ -558,7 +558,7 @@ public class ReciveBluetooth : MonoBehaviour
         {
             if (GameManager.gm.isGameOver)
             {
-                GameManager.gm.ResetGame();
+                StartCoroutine(GameManager.gm.ResetGame());
             }
             else
             {

@@ -156,7 +156,7 @@ public class ShootManager : MonoBehaviour {
 	public UITexture[] storyTexture;
 	public Texture2D[] _storyTexture;
 	public UIPanel unlockUP;
-	IEnumerator StartRunGame()
+	public IEnumerator StartRunGame()
 	{
 		if(!isBlackHole)
 		{

@@ -212,8 +212,8 @@ namespace Vuforia
 						component.enabled = true;
 					}
 
-					if(Camera.main.GetComponent<ARManager>()){
-						Camera.main.GetComponent<ARManager>().UpLevelGun(0);
+					if(Camera.main.GetComponent<GameManager>()){
+						Camera.main.GetComponent<GameManager>().UpLevelGun(0);
 					}
 
 					Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " found");
@@ -230,8 +230,8 @@ namespace Vuforia
 					component.enabled = true;
 				}
 
-				if(Camera.main.GetComponent<ARManager>()){
-					Camera.main.GetComponent<ARManager>().UpLevelGun(0);
+				if(Camera.main.GetComponent<GameManager>()){
+					Camera.main.GetComponent<GameManager>().UpLevelGun(0);
 				}
 
 				Debug.Log("Trackable " + mTrackableBehaviour.TrackableName + " found");

@@ -1,0 +1,140 @@
+// The host's part: starts the game as the Android/iOS host app would, with the asset server
+// stand-in running, runs frames at 30 per second of game time and takes typed commands (see the
+// README). Each command is followed by one frame; `wait` runs that much game time.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public class Player : IDisposable
+{
+    /// <summary>The stand-in asset server's address, given to the download scripts by the scenes.</summary>
+    public static string ServerAddress;
+    public bool Quit { get; private set; }
+    readonly AssetServer server;
+    static bool resolverInstalled;
+
+    /// <param name="prefsFile">The device's PlayerPrefs file (a new file is a new device).</param>
+    public Player(TextWriter output, string prefsFile)
+    {
+        Host.Reset();
+        Host.Output = output;
+        Host.Quit = () => { output.WriteLine("quit"); Quit = true; };
+        Host.Android = (method, args) =>
+        {
+            output.WriteLine("android: " + method + "(" + string.Join(", ", args.Select(a => Convert.ToString(a, CultureInfo.InvariantCulture))) + ")");
+            return args.FirstOrDefault();
+        };
+        PlayerPrefs.FilePath = prefsFile;
+        PlayerPrefs.Reload();
+        var root = typeof(Player).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "AssetRoot").Value;
+        server = new AssetServer(root);
+        ServerAddress = server.Address;
+        if (!resolverInstalled)
+        {
+            // GameManager's [DllImport("__Internal")] functions reach the iOS host stand-in.
+            NativeLibrary.SetDllImportResolver(typeof(GameManager).Assembly, (name, asm, path) =>
+                name == "__Internal" ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libios.so")) : IntPtr.Zero);
+            resolverInstalled = true;
+        }
+        Scenes.Register();
+    }
+
+    public void Start(string scene)
+    {
+        if (int.TryParse(scene, out int index)) Host.LoadScene(index); else Host.LoadScene(scene);
+        Host.Frame();
+    }
+
+    public static GameObject FindActive(string prefix) =>
+        Host.SceneObjects.FirstOrDefault(g => g.activeInHierarchy && g.name.StartsWith(prefix));
+
+    /// <summary>Runs one typed command.</summary>
+    public void Do(string line)
+    {
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        string arg(int i) => words.Length > i ? words[i] : null;
+        switch (words[0])
+        {
+            case "send":
+                // UnitySendMessage, and a UI button calling a script method (inactive objects too).
+                var target = GameObject.Find(words[1]) ?? Host.SceneObjects.FirstOrDefault(g => g.name == words[1]);
+                if (target == null) { Host.Output.WriteLine("no object " + words[1]); return; }
+                foreach (var mb in target.GetComponents<MonoBehaviour>()) Host.Call(mb, words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                break;
+            case "gun":
+                var gun = Object.FindObjectOfType<ReciveBluetooth>();
+                if (gun == null) { Host.Output.WriteLine("no gun receiver in this scene"); return; }
+                Host.Call(gun, "eee", arg(1));
+                break;
+            case "click":
+                if (words.Length > 2) Input.mousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                else Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
+                Input.Press();
+                Host.Frame();
+                Input.Release();
+                break;
+            case "press": Input.Press(); break;
+            case "release": Input.Release(); break;
+            case "key": Input.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+            case "aim":
+                var aimed = FindActive(words[1]);
+                if (aimed == null || Camera.main == null) { Host.Output.WriteLine("nothing to aim at: " + words[1]); return; }
+                Camera.main.transform.LookAt(aimed.transform.position);
+                break;
+            case "track":
+                foreach (var marker in Object.FindObjectsOfType<Vuforia.TrackableBehaviour>())
+                    marker.OnTrackerUpdate(words[1] == "found" ? Vuforia.TrackableBehaviour.Status.TRACKED : Vuforia.TrackableBehaviour.Status.NOT_FOUND);
+                break;
+            case "wait": Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
+            case "show": Show(); return;
+            case "prefs":
+                foreach (var p in PlayerPrefs.All.OrderBy(p => p.Key, StringComparer.Ordinal)) Host.Output.WriteLine(p.Key + " = " + p.Value.Substring(2));
+                return;
+            case "quit": Host.Quit(); return;
+            default: Host.Output.WriteLine("unknown command: " + words[0]); return;
+        }
+        Host.Frame();
+    }
+
+    /// <summary>Prints the visible UI: labels and texts, fills, slider values, panel alpha.</summary>
+    void Show()
+    {
+        var o = Host.Output;
+        o.WriteLine("[" + SceneManager.GetActiveScene().name + "] time " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + (Time.timeScale != 1 ? " timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) : ""));
+        foreach (var g in Host.SceneObjects.Where(g => g.activeInHierarchy).ToList())
+            foreach (var c in g.GetComponents<Component>())
+                switch (c)
+                {
+                    case UILabel l: o.WriteLine($"  {g.name}: \"{l.text}\"" + (l.alpha < 1 ? $" alpha {l.alpha:F2}" : "")); break;
+                    case UnityEngine.UI.Text t when t.enabled: o.WriteLine($"  {g.name}: \"{t.text}\""); break;
+                    case UITexture u when u.fillAmount < 1 || u.alpha < 1: o.WriteLine($"  {g.name} fill {u.fillAmount:F2}" + (u.alpha < 1 ? $" alpha {u.alpha:F2}" : "")); break;
+                    case UnityEngine.UI.Image i when i.enabled && (i.fillAmount < 1 || i.sprite != null): o.WriteLine($"  {g.name}" + (i.sprite != null ? " sprite " + i.sprite.name : "") + (i.fillAmount < 1 ? $" fill {i.fillAmount:F2}" : "")); break;
+                    case UISlider s: o.WriteLine($"  {g.name} value {s.value:F2}"); break;
+                    case UnityEngine.UI.Slider s: o.WriteLine($"  {g.name} value {s.value:F2}"); break;
+                    case UIPanel p when p.alpha < 1: o.WriteLine($"  {g.name} alpha {p.alpha:F2}"); break;
+                }
+    }
+
+    public void Dispose() => server.Dispose();
+
+    public static void Main(string[] args)
+    {
+        Console.Out.Flush();
+        var stdout = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };
+        using var player = new Player(stdout, Environment.GetEnvironmentVariable("PLAYER_PREFS") ?? "prefs.txt");
+        player.Start(args.Length > 0 ? args[0] : "0");
+        string line;
+        while (!player.Quit && (line = Console.ReadLine()) != null)
+        {
+            try { player.Do(line); }
+            catch (Exception e) { stdout.WriteLine("error: " + e.Message); }
+        }
+    }
+}
