@@ -43,8 +43,7 @@ public class FruitGyroController : MonoBehaviour
     /// </summary>
     public void StartGyro()
     {
-        Input.gyro.enabled = true;
-        AttachGyro();
+        Start();
     }
 
     protected void Update()
