@@ -106,6 +106,12 @@ namespace UnityEngine
             }
             Animator.Tick();
             foreach (var mb in Behaviours()) if (mb.started) Call(mb, "LateUpdate", null);
+            // Rendering: each enabled renderer in front of the main camera tells its object's scripts.
+            var cam = Camera.main;
+            if (cam != null)
+                foreach (var r in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Renderer>()).Where(r => r.enabled).ToList())
+                    if (cam.WorldToViewportPoint(r.transform.position) is var v && v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1)
+                        foreach (var mb in r.gameObject.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToList()) Call(mb, "OnWillRenderObject", null);
             foreach (var d in destroyQueue.Where(d => d.at <= Time.time).ToList())
             {
                 destroyQueue.Remove(d);
