@@ -47,8 +47,12 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] sharedMaterials = { new Material() };
         public Material sharedMaterial { get => sharedMaterials.FirstOrDefault(); set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; } }
-        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        // As in Unity, material/materials give this renderer its own copies on first use (a clone
+        // of a prefab then no longer shares them with the prefab or its other clones).
+        [NonSerialized] bool ownMaterials;
+        void OwnMaterials() { if (!ownMaterials) { sharedMaterials = sharedMaterials.Select(m => m == null ? null : new Material(m)).ToArray(); ownMaterials = true; } }
+        public Material material { get { OwnMaterials(); return sharedMaterial; } set { ownMaterials = true; sharedMaterial = value; } }
+        public Material[] materials { get { OwnMaterials(); return sharedMaterials; } set { ownMaterials = true; sharedMaterials = value; } }
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
         public int sortingOrder;
@@ -98,7 +102,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop, playOnAwake = true, mute;
         public float volume = 1, pitch = 1, time;
-        public bool isPlaying { get; private set; }
+        bool? playing;
+        /// <summary>A source that plays on awake with a clip is playing from the start, as in Unity.</summary>
+        public bool isPlaying { get => playing ?? (playOnAwake && clip != null && enabled); private set => playing = value; }
         /// <summary>The clips this source has played, the last one last (the host's record of sound).</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() { isPlaying = true; played.Add(clip); }
@@ -230,7 +236,9 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite, overrideSprite;
-        public float fillAmount = 1;
+        float fill = 1;
+        /// <summary>Kept within 0..1, as Unity clamps it.</summary>
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public Type type;
         public void SetNativeSize() { }
     }
