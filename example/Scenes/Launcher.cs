@@ -9,6 +9,8 @@ public static partial class Scenes
     {
         Host.RegisterScene(0, "Launcher", BuildLauncher);
         Host.RegisterScene(-1, "MainUI", BuildMainUI);
+        // The asset the main load's "gameui" bundle holds in every game's list (a blank placeholder).
+        Host.Prefab("gameui", go => { });
     }
 
     static void BuildLauncher()
@@ -26,6 +28,9 @@ public static partial class Scenes
             int n = i;
             fills[i] = Child<UITexture>(panels[i].gameObject, "Fill" + (i + 1), u => u.mainTexture = logos[n]);
         }
+        // The download bars DownloadAssetBundle1 finds for games 1 (space) and 2 (monster hunt).
+        Child<UISlider>(root, "tkBar", s => s.value = 0);
+        Child<UISlider>(root, "msBar", s => s.value = 0);
         var loadUI = Obj("LoadUI", root, active: false);
         var loadFill = Child<UITexture>(loadUI, "LoadFill", u => u.fillAmount = 0);
         Obj("LoadGameManager").Add<LoadGameManager>(m =>
