@@ -1,9 +1,9 @@
 /*
  * The endless fruit game's thrower and picture strip, after PlayFruitSpwan and testDestory.
- * While isSpwan is true, every 5 seconds a fruit from Fruit (the prefabs the download adds) is
- * thrown up from each point in CreatFruit, and with a chance of Rang in 1000 one of them is a
- * pickup from Props instead; thrown things are kept in tempFruitList and removed when they fall out
- * of sight. While isMove is true, MoveTarget (the parent of the strip's slots, FruitChooseArray)
+ * While isSpwan is true, every 5 seconds a fruit from Fruit (the prefabs the download adds for
+ * FruitNameList) is thrown up from each point in CreatFruit, and with a chance of Rang in 1000 one
+ * of them is a pickup instead (the prefabs of Fruit named in PropNameList); thrown things are kept
+ * in tempFruitList and removed when they fall out of sight. While isMove is true, MoveTarget (the parent of the strip's slots, FruitChooseArray)
  * moves right, carrying the target pictures (FruitCopyArray, each an Image with an EndlessAnim
  * whose sprite names the fruit that clears it, sprites taken from sprite). Past HitPos a picture
  * can be cleared; at EndPos it overruns. The bomb and hourglass pickups stop the strip (EndlessUi
@@ -21,7 +21,7 @@ public class EndlessFruitCreat : MonoBehaviour
     public bool isMove = false;//图片条是否移动
     public List<GameObject> Fruit = new List<GameObject>();
     public List<string> FruitNameList = new List<string>();
-    public List<GameObject> Props = new List<GameObject>();//道具：炸弹 弹夹 星星 爱心 沙漏 雪花
+    public List<string> PropNameList = new List<string>();//道具：炸弹 弹夹 星星 爱心 沙漏 雪花
     public int Rang = 300;//道具概率
     public List<Transform> CreatFruit = new List<Transform>();//抛出点
     public Transform Pos;//抛出方向
@@ -98,8 +98,21 @@ public class EndlessFruitCreat : MonoBehaviour
         {
             return;
         }
+        List<GameObject> fruits = new List<GameObject>();
+        List<GameObject> props = new List<GameObject>();
+        for (int i = 0; i < Fruit.Count; i++)
+        {
+            if (PropNameList.Contains(Fruit[i].name.ToLower()))
+            {
+                props.Add(Fruit[i]);
+            }
+            else
+            {
+                fruits.Add(Fruit[i]);
+            }
+        }
         int propIndex = -1;
-        if (Random.Range(0, 1000) < Rang)
+        if (props.Count > 0 && Random.Range(0, 1000) < Rang)
         {
             propIndex = Random.Range(0, CreatFruit.Count);
         }
@@ -108,11 +121,11 @@ public class EndlessFruitCreat : MonoBehaviour
             GameObject go;
             if (i == propIndex)
             {
-                go = Instantiate(Props[Random.Range(0, Props.Count)], CreatFruit[i].position, Quaternion.identity);
+                go = Instantiate(props[Random.Range(0, props.Count)], CreatFruit[i].position, Quaternion.identity);
             }
             else
             {
-                go = Instantiate(Fruit[Random.Range(0, Fruit.Count)], CreatFruit[i].position, Random.rotation);
+                go = Instantiate(fruits[Random.Range(0, fruits.Count)], CreatFruit[i].position, Random.rotation);
             }
             go.GetComponent<Rigidbody>().AddForce(Pos.TransformDirection(Vector3.up) * Random.Range(820, 1100));
             tempFruitList.Add(go);
