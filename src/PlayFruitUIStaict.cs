@@ -374,7 +374,6 @@ public class PlayFruitUIStaict : MonoBehaviour {
         Guide4.SetBool("Guide4", false);
         CanChang = false; 
         PlayFruitSpwan.spwan.TextNextWave.text = Total.ToString();
-        fenshu1 = 0;
         
         Starnum = 0;
         StarNum.text = Starnum.ToString();
@@ -400,6 +399,7 @@ public class PlayFruitUIStaict : MonoBehaviour {
             PlayerPrefs.SetInt(GameID + (pass - 1), fenshu1);
         }
         PlayerPrefs.SetInt(GameID + pass, starPass[pass]);
+        fenshu1 = 0;
     }
 
     void OnceAngin()//手动进入
