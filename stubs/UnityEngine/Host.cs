@@ -148,6 +148,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Wakes a behaviour the scene builder needs awake before the rest of the scene
+        /// (Unity's script execution order; e.g. the Vuforia factory starter before markers are made).</summary>
+        public static void Wake(MonoBehaviour mb) { if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake", null); } }
+
         internal static void ActivationChanged(GameObject go, bool now)
         {
             if (buildingAsset || deferAwake) return;
