@@ -195,6 +195,18 @@ public class LauncherTests
     }
 
     [Fact]
+    public void L4_InGameDownload_TakesOnlyTheBundlesItsListNames()
+    {
+        using var s = new Session("EndlessFire");
+        s.Do("wait 3");
+        var spawner = EndlessFruitCreat.spwan;
+        Assert.NotEmpty(spawner.Fruit);
+        // The list shares its manifest with the main load's "gameui", which the game does not take.
+        Assert.All(spawner.Fruit, f => Assert.Contains(f.name.ToLower(), spawner.FruitNameList));
+        Assert.DoesNotContain(spawner.Fruit, f => f.name == "gameui");
+    }
+
+    [Fact]
     public void L4_LoadEffectPlaysDownloadedSound_HelpersInstantiateBundleAsset()
     {
         using var s = new Session("0");
