@@ -63,8 +63,10 @@ public class Player : IDisposable
         switch (words[0])
         {
             case "send":
-                // UnitySendMessage, and a UI button calling a script method (inactive objects too).
-                var target = GameObject.Find(words[1]) ?? Host.SceneObjects.FirstOrDefault(g => g.name == words[1]);
+                // UnitySendMessage, and a UI button calling a script method (inactive objects too):
+                // an object by its name, else the first object holding a script of that name.
+                var target = GameObject.Find(words[1]) ?? Host.SceneObjects.FirstOrDefault(g => g.name == words[1])
+                    ?? Host.SceneObjects.FirstOrDefault(g => g.GetComponents<MonoBehaviour>().Any(m => m.GetType().Name == words[1]));
                 if (target == null) { Host.Output.WriteLine("no object " + words[1]); return; }
                 foreach (var mb in target.GetComponents<MonoBehaviour>()) Host.Call(mb, words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
                 break;
