@@ -213,7 +213,7 @@ public class DefensiveTowerGameManager : MonoBehaviour {
             // ends the wave's spawning.
             if (_monsterDegree == WaveNum)
             {
-                CancelInvoke();
+                CancelInvoke("JustCreat");
                 _monsterDegree = 0;
             }
             if (_monsterDegree == 20 && MonsterClone.Count <= 0)

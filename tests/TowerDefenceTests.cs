@@ -163,6 +163,20 @@ public class TowerDefenceTests
     }
 
     [Fact]
+    public void T3_TowerClosesAfterTenSecondsThoughAWaveEndsMeanwhile()
+    {
+        using var s = Start();
+        M.FireCooling.fillAmount = 0;
+        s.Do("track found", "gun e");
+        Assert.True(M.ShowFireTower.activeSelf);
+        s.Do("wait 9.5");
+        Assert.True(M.IsFireOpen);
+        s.Do("wait 0.6");
+        Assert.False(M.IsFireOpen || M.ShowFireTower.activeSelf);
+        Assert.Equal(1, M.FireCooling.fillAmount, 2);
+    }
+
+    [Fact]
     public void T4_ClearedWaveBringsNextAndFallShowsFailure()
     {
         using var s = Start("fs2");
