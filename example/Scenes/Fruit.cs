@@ -64,7 +64,7 @@ public static partial class Scenes
         go.Add<FruitDes>(f => f.Froce = froce);
     }
 
-    static GameObject Label(string name, GameObject parent, string text, bool active = true)
+    static GameObject FruitText(string name, GameObject parent, string text, bool active = true)
     {
         var go = Obj(name, parent, active: active);
         go.Add<Text>(t => t.text = text);
@@ -77,8 +77,8 @@ public static partial class Scenes
     {
         MainCamera();
         var menu = Obj("Menu");
-        var wave = Label("ChuangGuan", menu, "wave levels", false);
-        var endless = Label("WuXian", menu, "endless", false);
+        var wave = FruitText("ChuangGuan", menu, "wave levels", false);
+        var endless = FruitText("WuXian", menu, "endless", false);
         menu.Add<FruitModeShoot>(m => { m.ChuangGuan = wave; m.WuXian = endless; });
         menu.Add<FruitControler>(c => c.soundsprite = new[] { BlankSprite("SoundOn"), BlankSprite("SoundOff") });
         var music = Obj("SourceON", menu);
@@ -131,29 +131,29 @@ public static partial class Scenes
         var ui = Obj("UI");
         ui.Add<AudioSource>();
         var canvas = ui.Add<Canvas>(c => c.enabled = false);
-        var nextWave = Label("TextNextWave", ui, "");
-        Label("TextNowWave", ui, "0");
-        Label("TextIntgral", ui, "0");
-        Label("TextStar", ui, "0");
-        var bullet = Label("TextBullet", ui, "30");
-        var defect = Label("BulletDefect", ui, "out of bullets: reload", false);
+        var nextWave = FruitText("TextNextWave", ui, "");
+        FruitText("TextNowWave", ui, "0");
+        FruitText("TextIntgral", ui, "0");
+        FruitText("TextStar", ui, "0");
+        var bullet = FruitText("TextBullet", ui, "30");
+        var defect = FruitText("BulletDefect", ui, "out of bullets: reload", false);
         var bg = Obj("Bg", ui);
-        var txt = Label("GuideText", ui, "shoot to start");
+        var txt = FruitText("GuideText", ui, "shoot to start");
         var guide = Obj("Guide4", ui);
         guide.Add<Animator>();
-        var must = Label("TextMustNum", guide, "");
+        var must = FruitText("TextMustNum", guide, "");
         var success = Obj("SuccessGuide", ui);
         success.Add<Animator>();
-        var scores = Label("TextScores", success, "");
-        var starText = Label("TextStarGot", success, "");
+        var scores = FruitText("TextScores", success, "");
+        var starText = FruitText("TextStarGot", success, "");
         var fail = Obj("Fail", ui);
         fail.Add<Animator>();
-        var getScore = Label("TextGetscore", fail, "");
-        var lost = Label("TextLostScore", fail, "");
+        var getScore = FruitText("TextGetscore", fail, "");
+        var lost = FruitText("TextLostScore", fail, "");
         var over = Obj("SuccessOver", ui);
         over.Add<Animator>();
-        var overScore = Label("TextOverScore", over, "");
-        var overStar = Label("TextOverStar", over, "");
+        var overScore = FruitText("TextOverScore", over, "");
+        var overStar = FruitText("TextOverStar", over, "");
         foreach (var n in new[] { "UnLockHamiMelon", "UnLockCoconut", "UnLockLitchi", "UnLockStrawberry" })
         {
             var u = Obj(n, ui);
@@ -166,6 +166,10 @@ public static partial class Scenes
         var locks = Enumerable.Range(1, 4).Select(i => Child<Image>(ui, "SkillLock" + i)).ToArray();
         var bigFire = Obj("BigGunFire", ui, active: false);
         var crosshair = Obj("Crosshair", ui);
+        var pause = new GameObject("PauseImage").Add<RectTransform>().gameObject;
+        pause.transform.SetParent(ui.transform, false);
+        pause.transform.localScale = Vector3.zero;
+        var pauseImage = pause.Add<RawImage>();
 
         var spawner = Obj("FruitCreat");
         var points = Enumerable.Range(0, 7).Select(i => Obj("Point" + i, spawner, new Vector3(-12 + 4 * i, -8, 25)).transform).ToList();
@@ -216,11 +220,11 @@ public static partial class Scenes
 
         var skills = Obj("BD");
         var bars = new[] { "FreezeBar", "SlowBar", "BigGunBar", "DoubleBar" }.Select(n => Child<Image>(skills, n)).ToArray();
-        var bigGun = Label("BigGun", skills, "big gun", false);
+        var bigGun = FruitText("BigGun", skills, "big gun", false);
         var sight = Obj("ACOG_Sight", skills);
-        var snow = Label("Snow_eff", skills, "frozen", false);
+        var snow = FruitText("Snow_eff", skills, "frozen", false);
         var prompts = new[] { "ChangFire1", "Strokes1", "Bisha1", "Slowdown1", "ChangFire1", "Strokes1", "Bisha1", "Slowdown1", "ZhuangDan" }
-            .Select((n, i) => Label("Promt" + (i == 0 ? "" : i.ToString()), skills,
+            .Select((n, i) => FruitText("Promt" + (i == 0 ? "" : i.ToString()), skills,
                 (i < 4 ? "use the high-end gun: " : i < 8 ? "press the gun's key: " : "reload: ") + n, false)).ToArray();
         skills.Add<FruitChangColor>(c =>
         {
@@ -247,6 +251,7 @@ public static partial class Scenes
             r.GameID = g.id;
             r.obj1 = crosshair.transform;
             r.obj = follow.transform;
+            r.PauseImage = pauseImage;
         });
     }
 }
