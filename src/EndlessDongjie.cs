@@ -34,6 +34,7 @@ public class EndlessDongjie : MonoBehaviour
         }
         if (!freeze)
         {
+            print("解冻");
             if (!EndlessUi.us.isOver)
             {
                 EndlessFruitCreat.spwan.isSpwan = true;

@@ -86,6 +86,7 @@ public class EndlessFruitCreat : MonoBehaviour
                 stopTimer = 0;
                 if (!EndlessUi.us.isOver)
                 {
+                    print("图片条继续移动");
                     isMove = true;
                 }
             }
