@@ -1689,6 +1689,7 @@ public class GameManager : MonoBehaviour
         {
             npc_level[i].Death();
         }
+        npc_level.Clear();
         SetLevelID(1);
         StartCoroutine(ResetGame());
         isGameOver = false;

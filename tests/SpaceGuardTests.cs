@@ -120,4 +120,43 @@ public class SpaceGuardTests
         s.Do("gun c", "wait 1");
         Assert.True(Npcs.Select(n => n.cur_HP).Sum() < hp);
     }
+
+    [Fact]
+    public void S3_ClearedWavesBringTheNextThenTheWinAndWinGameGoesToLevel2()
+    {
+        using var s = Play();
+        KillAll(s);
+        Assert.Equal(2, Gm.curWave);
+        Assert.Equal(4, Gm.npc_level.Count);
+        KillAll(s);
+        s.Do("wait 3.5");
+        KillAll(s);
+        var output = s.Do("wait 2", "show", "prefs");
+        Assert.DoesNotContain("winUI alpha", output);
+        Assert.Equal(1f, Gm.winStar.fillAmount);
+        Assert.Contains("tlevel1 = 3", output);
+        Assert.Contains("tlevel2 = 0", output);
+        Assert.Contains("star = 3", output);
+        Assert.Contains("stars2 fill 0.00", output);
+        output = s.Do("gun a", "wait 5", "show");
+        Assert.Contains("level: \"2\"", output);
+        Assert.Equal(4, Gm.npc_level.Count); // level 2's first wave: "0,4,0,0"
+    }
+
+    [Fact]
+    public void S3_TimeOutLosesFailResetRestartsAndExitGameLeaves()
+    {
+        using var s = Play();
+        var output = s.Do("wait 119", "show");
+        Assert.True(Gm.isGameOver);
+        Assert.DoesNotContain("loseUI alpha", output);
+        Assert.Contains("time: \"0:00\"", output);
+        s.Do("send GameManager FailReset", "wait 5");
+        Assert.False(Gm.isGameOver);
+        Assert.Equal(4, Gm.npc_level.Count);
+        KillAll(s);
+        Assert.Equal(2, Gm.curWave);
+        output = s.Do("send GameManager ExitGame", "wait 1.1");
+        Assert.Contains("scene: Launcher", output);
+    }
 }

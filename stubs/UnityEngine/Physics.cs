@@ -194,7 +194,8 @@ namespace UnityEngine
                     if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
                 }
             foreach (var p in now.Where(p => !touching.Contains(p)).ToList()) Send(p, "OnTriggerEnter");
-            foreach (var p in touching.Where(p => !now.Contains(p)).ToList()) Send(p, "OnTriggerExit");
+            // As in Unity, a collider destroyed, deactivated or disabled while touching sends no exit.
+            foreach (var p in touching.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToList()) Send(p, "OnTriggerExit");
             touching.Clear();
             touching.UnionWith(now);
         }
