@@ -103,11 +103,10 @@ public class SpaceGuardTests
         using var s = Play();
         s.Do("gun e", "send GameManager Hitby 60");
         Assert.Equal((1000, 40), (Gm.cur_HP, Gm.curDef));
-        s.Do("send GameManager Hitby 10");
         s.Do("gun b");
         Assert.Equal("14/15", Gm.GetType().GetField("ammoText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gm) is UILabel l ? l.text : null);
         s.Do("wait 40", "gun h");
-        Assert.True(Gm.cur_HP > 1000 - 10);
+        Assert.True(Gm.cur_HP > 1000);
         // Gun switch: locked before level 5 without the "gun" key; the machine gun fires while held.
         s.Do("gun d");
         Assert.Equal(0, Gm.curGunID);
@@ -158,5 +157,123 @@ public class SpaceGuardTests
         Assert.Equal(2, Gm.curWave);
         output = s.Do("send GameManager ExitGame", "wait 1.1");
         Assert.Contains("scene: Launcher", output);
+    }
+
+    [Fact]
+    public void S4_UpgradeCardRunsTheUpgradeSequence()
+    {
+        using var s = Play();
+        var output = s.Do("track found", "wait 1", "show");
+        Assert.Contains("upgrading: \"gun upgrading\"", output);
+        Assert.DoesNotContain("scanCard", output);
+        Assert.False(Input.gyro.enabled);
+        output = s.Do("wait 3", "show");
+        Assert.DoesNotContain("upgrading", output);
+        Assert.True(Input.gyro.enabled);
+        Assert.Equal(1, Gm.curGunID);
+        Assert.Equal(1f, Gm.AllUI.alpha);
+    }
+
+    [Fact]
+    public void S5_BlackHolesOpenAndSendOutNpcsAndABossThenDesAllNpcBlowsThemUp()
+    {
+        using var s = Play("7");
+        var output = s.Do("wait 10", "show");
+        var hole = Assert.Single(Gm.BlackHole, h => h.activeSelf).GetComponent<NpcManager>();
+        Assert.Equal(270, hole.max_HP);
+        Assert.Contains("killedNpcs: \"消灭怪物：0\"", output);
+        Assert.Contains("survived: \"坚持时间：0:1", output);
+        s.Do("wait 3.1");
+        var npc = Assert.Single(Npcs);
+        Assert.StartsWith("bhnpc", npc.name);
+        s.Do("aim bhnpc", "wait 0.1", "aim bhnpc", "gun a", "gun a", "wait 2.2");
+        Assert.Contains("killedNpcs: \"消灭怪物：1\"", s.Do("show"));
+        // Every tenth NPC a boss comes out with it.
+        typeof(GameManager).GetField("NPCNUM", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Gm, 9);
+        s.Do("send GameManager CreatHoleNpc");
+        Assert.Contains(Npcs, n => n.name == "bhboss0(Clone)");
+        s.Do("send GameManager DesAllNpc");
+        Assert.Empty(Npcs);
+        Assert.Empty(Gm.TempNpc);
+    }
+
+    [Theory]
+    [InlineData(100f, 3, 1f)]
+    [InlineData(45f, 2, 0.669f)]
+    [InlineData(10f, 1, 0.338f)]
+    public void S3_StarsByTimeLeftAreStoredOnce(float timeLeft, int stars, float fill)
+    {
+        using var s = Play();
+        Gm.curWave = Gm.maxWave;
+        SetField("starCountTimer", timeLeft);
+        KillAll(s);
+        s.Do("wait 2");
+        Assert.Equal(fill, Gm.winStar.fillAmount, 3);
+        Assert.Equal((stars, stars, 0), (PlayerPrefs.GetInt("tlevel1"), PlayerPrefs.GetInt("star"), PlayerPrefs.GetInt("tlevel2")));
+        // Winning it again with fewer or as many stars adds none; with more, only the difference.
+        s.Do("send GameManager ChooseLevel 1", "wait 5");
+        Gm.curWave = Gm.maxWave;
+        SetField("starCountTimer", 100f);
+        KillAll(s);
+        Assert.Equal((3, 3), (PlayerPrefs.GetInt("tlevel1"), PlayerPrefs.GetInt("star")));
+    }
+
+    [Fact]
+    public void S2_ShieldAbsorbsUntilSpentThenBreaksOncePerLevel()
+    {
+        using var s = Play();
+        s.Do("send GameManager Hitby 60", "send GameManager OpenDef", "send GameManager Hitby 60", "send GameManager Hitby 60");
+        Assert.Equal((940, -20, true), (Gm.cur_HP, Gm.curDef, Gm.isDef));
+        s.Do("send GameManager Hitby 10");
+        Assert.Equal((930, false), (Gm.cur_HP, Gm.isDef));
+        s.Do("send GameManager OpenDef", "send GameManager Hitby 10");
+        Assert.Equal(920, Gm.cur_HP);
+        Assert.Equal(0f, Gm.mp_ut.fillAmount);
+    }
+
+    [Fact]
+    public void S2_HealsCapAtMaxAndWaitForTheirCharge()
+    {
+        using var s = Play();
+        s.Do("send GameManager Hitby 300", "send GameManager SetHP_out 100");
+        Assert.Equal(800, Gm.cur_HP);
+        s.Do("send GameManager SetHP_out 500");
+        Assert.Equal(1000, Gm.cur_HP);
+        s.Do("send GameManager Hitby 300", "send GameManager ReHP");
+        Assert.Equal(700, Gm.cur_HP); // not charged yet (40 s)
+        // The low-end gun (gun type 0) has no heal: its tip shows instead.
+        Gm.GunTypeID = "0";
+        Gm.isReHP = true;
+        Assert.Contains("tips1: \"hpButton needs the skill gun\"", s.Do("send GameManager ReHP", "show"));
+        Assert.Equal(700, Gm.cur_HP);
+    }
+
+    [Theory]
+    [InlineData("1", 30, 15)]
+    [InlineData("7", 120, 60)]
+    public void S2_Level5UnlocksTheSecondGunWhoseShotsHitNpcsForHalf(string scene, int damage, int npcLoss)
+    {
+        using var s = Play(scene, 4);
+        s.Do("gun d");
+        Assert.Equal(0, Gm.curGunID);
+        s.Do("send GameManager ChooseLevel 5", "wait 9.5");
+        Assert.True(PlayerPrefs.HasKey("gun"));
+        s.Do("gun d", "gun d");
+        Assert.Equal((1, damage), (Gm.curGunID, Gm.demage));
+        var npc = Npcs.First(n => n.npc_type != NpcManager.NPC_TYPE.boss);
+        npc.cur_HP = npc.max_HP = 1000;
+        s.Do("aim " + npc.name.Replace("(Clone)", ""), "wait 0.1", "aim " + npc.name.Replace("(Clone)", ""), "gun a", "gun a");
+        Assert.Equal(1000 - npcLoss, npc.cur_HP);
+    }
+
+    [Fact]
+    public void S5_EachBlackHoleAndNpcComesStronger()
+    {
+        using var s = Play("7", 0);
+        s.Do("send GameManager OpenBlackHole", "send GameManager OpenBlackHole");
+        Assert.Equal(330, Gm.BlackHoleHP);
+        s.Do("send GameManager CreatHoleNpc", "send GameManager CreatHoleNpc");
+        Assert.Equal((15, 3), (Gm.MonsterHp, Gm.MonsterAttack));
+        Assert.Equal(new[] { 5, 10 }, Npcs.Select(n => n.max_HP).OrderBy(h => h));
     }
 }
