@@ -88,14 +88,22 @@ public class Player : IDisposable
             case "aim":
                 var aimed = FindActive(words[1]);
                 if (aimed == null || Camera.main == null) { Host.Output.WriteLine("nothing to aim at: " + words[1]); return; }
+                var from = Camera.main.transform.rotation;
                 Camera.main.transform.LookAt(aimed.transform.position);
+                // A camera that follows the gyro turns because the device does: the gyro turns by
+                // the same turn, seen in its right-handed frame.
+                if (Camera.main.GetComponent<FruitGyroController>() is { enabled: true })
+                {
+                    var turn = Quaternion.Inverse(from) * Camera.main.transform.rotation;
+                    Input.gyro.attitude *= new Quaternion(-turn.x, -turn.y, turn.z, turn.w);
+                }
                 break;
             case "track":
                 foreach (var marker in Object.FindObjectsOfType<Vuforia.TrackableBehaviour>())
                     marker.OnTrackerUpdate(words[1] == "found" ? Vuforia.TrackableBehaviour.Status.TRACKED : Vuforia.TrackableBehaviour.Status.NOT_FOUND);
                 break;
             case "wait": Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
-            case "show": Show(); return;
+            case "show": if (words.Length > 1) ShowObject(words[1]); else Show(); return;
             case "prefs":
                 foreach (var p in PlayerPrefs.All.OrderBy(p => p.Key, StringComparer.Ordinal)) Host.Output.WriteLine(p.Key + " = " + p.Value.Substring(2));
                 return;
@@ -122,6 +130,22 @@ public class Player : IDisposable
                     case UnityEngine.UI.Slider s: o.WriteLine($"  {g.name} value {s.value:F2}"); break;
                     case UIPanel p when p.alpha < 1: o.WriteLine($"  {g.name} alpha {p.alpha:F2}"); break;
                 }
+    }
+
+    /// <summary>Prints an object's pose and its components' public fields (an active object first).</summary>
+    void ShowObject(string name)
+    {
+        var g = FindActive(name) ?? Host.SceneObjects.FirstOrDefault(x => x.name.StartsWith(name));
+        if (g == null) { Host.Output.WriteLine("no object " + name); return; }
+        var t = g.transform;
+        Host.Output.WriteLine($"{g.name}{(g.activeInHierarchy ? "" : " (inactive)")}: position {t.position} local {t.localPosition} rotation {t.eulerAngles} scale {t.localScale}");
+        static string Value(object v) => v is Object o ? (o == null ? "null" : o.name) : v is System.Collections.IEnumerable e && v is not string
+            ? "[" + string.Join(", ", e.Cast<object>().Select(Value)) + "]" : Convert.ToString(v, CultureInfo.InvariantCulture);
+        foreach (var c in g.GetComponents<Component>().Where(c => c is not Transform))
+            Host.Output.WriteLine("  " + c.GetType().Name + string.Concat(c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+                .Where(f => !f.DeclaringType.IsAssignableFrom(typeof(MonoBehaviour)))
+                .Select(f => (f.Name, v: f.GetValue(c))).Where(f => f.v is ValueType or string or Object or System.Collections.IEnumerable)
+                .Select(f => " " + f.Name + "=" + Value(f.v))));
     }
 
     public void Dispose() => server.Dispose();

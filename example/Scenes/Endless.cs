@@ -35,6 +35,7 @@ public static partial class Scenes
         var cam = MainCamera(new Vector3(0, 0, -10));
         var fire = Obj("OpenFire", cam.gameObject, new Vector3(0, -1, 1));
         var smallGun = Obj("ACOG_Sight", cam.gameObject);
+        smallGun.Add<XLine>(x => x.Line = Obj("Laser", smallGun)); // the gun's laser sight
         var bigGun = Obj("Gun", cam.gameObject, active: false);
 
         // The UI: score, bullets, timer, guide, combo picture, the strip of target pictures.
@@ -61,8 +62,10 @@ public static partial class Scenes
             slots.Add(slot);
             var picture = Child<Image>(slot, "Picture" + i).gameObject;
             picture.Add<EndlessAnim>();
+            picture.Add<testDestory1>(); // a picture tapped goes to the strip's front (testDestory)
             pictures.Add(picture);
         }
+        strip.Add<testDestory>(t => { t.pic = pictures.ToList(); t.pos = slots.Select(g => g.transform).ToList(); t.moveTarget = strip.transform; t.isMove = false; }); // EndlessFruitCreat moves it
         var hitPos = Obj("HitPos", canvasGo, new Vector3(300, 300, 0));
         var endPos = Obj("EndPos", canvasGo, new Vector3(500, 300, 0));
         var crosshair = Obj("Crosshair", canvasGo);

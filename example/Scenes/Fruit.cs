@@ -93,6 +93,7 @@ public static partial class Scenes
             b.transform.localScale = Vector3.one * 2;
             b.Add<BoxCollider>();
             b.Add<FruitMode>(f => f.id = mode);
+            if (id == 0) b.Add<ModelTurn>(); else b.Add<modelRote>(); // the wave button turns, the endless one shakes
         }
     }
 
@@ -126,6 +127,7 @@ public static partial class Scenes
     static void FruitWave(FruitGame g)
     {
         var cam = MainCamera();
+        cam.gameObject.Add<FruitGyroController>(); // the player points the device (the gyro)
         var fire = Obj("OpenFire", cam.gameObject, new Vector3(0.3f, -0.3f, 1));
 
         var ui = Obj("UI");

@@ -45,7 +45,13 @@ public static partial class Scenes
             });
         });
         var monsters = new[] { Monster("fs1", 1, "LongAttack", 2), Monster("fs2", 2, "Fs1Attack", 2), Monster("fs3", 3, "Fs1Attack", 2.5f), Monster("towerboss", 4, "BossAttack", 1.5f) };
-        var effects = new[] { Effect("SpawnEff", null), Effect("BossEff", null), Effect("ElectricEff", null), Effect("TowerEff", null) };
+        // The spawn puff plays once (its particles set not to loop) and knows whether it is in view.
+        var spawnEff = Host.Prefab("SpawnEff", go =>
+        {
+            go.Add<Switch_ParticleLoop_OnOff>(s => s.LoopControler = false);
+            Child<ParticleSystem>(go, "Puff").gameObject.Add<MeshRenderer>().gameObject.Add<ShowScript>();
+        });
+        var effects = new[] { spawnEff, Effect("BossEff", null), Effect("ElectricEff", null), Effect("TowerEff", null) };
         var hitEff = Effect("HitEff", null);
         Host.RegisterScene(6, "Tower_Defence", () => BuildTowerDefence(crystal, monsters, monsterShot, arrow, fireBall, effects, hitEff));
     }
@@ -89,6 +95,7 @@ public static partial class Scenes
         }
         var bow = Tower("ArrowTower", 1, -4, arrow);
         var showArrow = show;
+        showArrow.Add<test2a>(t => t.dis = hq); // prints its distance to the headquarters while open
         var electric = Tower("ElectricTower", 2, 0, null);
         var showElectric = show;
         electric.Electric = Obj("Lightning", showElectric);
@@ -175,6 +182,16 @@ public static partial class Scenes
         Host.Wake(Obj("ARCamera").Add<ComponentFactoryStarterBehaviour>());
         var marker = Obj("ImageTarget");
         VuforiaRuntime.CreateImageTarget(marker, "DefTower");
+        // The card's picture, its printed title word (a Word target) and the board's mask (hides
+        // what lies under the board): drawn in the editor only, turned off or masked while Vuforia runs.
+        marker.Add<MeshRenderer>(); marker.Add<MeshFilter>();
+        BehaviourComponentFactory.Instance.AddTurnOffBehaviour(marker);
+        var word = Obj("Word", marker);
+        BehaviourComponentFactory.Instance.AddWordBehaviour(word);
+        word.Add<MeshRenderer>(); Obj("Text", word); word.Add<TurnOffWordBehaviour>();
+        var board = Obj("BoardMask", world, new Vector3(0, -0.5f, 10));
+        board.Add<MeshRenderer>(r => r.sharedMaterials = new[] { new Material { name = "Board" }, new Material { name = "BoardSide" } });
+        BehaviourComponentFactory.Instance.AddMaskOutBehaviour(board).maskMaterial = new Material { name = "DepthMask" };
         marker.Add<DefaultTrackableEventHandler>(h =>
         {
             h.OpenDEFTower = "DefTower";
