@@ -68,7 +68,8 @@ public static partial class Scenes
         strip.Add<testDestory>(t => { t.pic = pictures.ToList(); t.pos = slots.Select(g => g.transform).ToList(); t.moveTarget = strip.transform; t.isMove = false; }); // EndlessFruitCreat moves it
         var hitPos = Obj("HitPos", canvasGo, new Vector3(300, 300, 0));
         var endPos = Obj("EndPos", canvasGo, new Vector3(500, 300, 0));
-        var crosshair = Obj("Crosshair", canvasGo);
+        var crosshair = Obj("Crosshair", Obj("GunUI")); // on an NGUI root: the gun moves it in its units (1/360)
+        crosshair.transform.parent.localScale = Vector3.one / 360f;
 
         // The thrower, three points below the view, throwing up.
         var creat = Obj("EndlessFruitCreat").Add<EndlessFruitCreat>(c =>
@@ -118,6 +119,9 @@ public static partial class Scenes
         Obj("ReciveBluetooth").Add<ReciveBluetooth>(r =>
         {
             r.gameType = ReciveBluetooth.GAMETYPE.水果作战;
+            r.PauseImage = new GameObject("PauseImage").Add<RectTransform>().gameObject.Add<RawImage>(); // the gun's pause image
+            r.PauseImage.transform.SetParent(canvasGo.transform, false);
+            r.PauseImage.transform.localScale = Vector3.zero;
             r.GameID = gameID;
             r.obj1 = crosshair.transform;
             r.obj = Obj("CrosshairPoint").transform;

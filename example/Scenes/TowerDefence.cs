@@ -88,6 +88,7 @@ public static partial class Scenes
         {
             var range = Obj(name + "Range", world, new Vector3(x, 0, 5));
             range.Add<SphereCollider>(c => { c.isTrigger = true; c.radius = 5; });
+            range.layer = 2; // Ignore Raycast: the mouse reaches the tower inside its range
             show = Obj("Show" + name, range, new Vector3(0, 1, 0), false);
             show.Add<BoxCollider>(c => c.size = new Vector3(1, 2, 1));
             show.Add<DefensiveTower>();
@@ -160,7 +161,8 @@ public static partial class Scenes
         });
 
         // The gun's receiver and its crosshair (obj1 on the UI, obj following it).
-        var crosshair = Obj("Crosshair", canvasGo);
+        var crosshair = Obj("Crosshair", Obj("GunUI")); // on an NGUI root: the gun moves it in its units (1/360)
+        crosshair.transform.parent.localScale = Vector3.one / 360f;
         var aimPoint = Obj("AimPoint");
         Obj("ReciveBluetooth").Add<ReciveBluetooth>(r =>
         {
