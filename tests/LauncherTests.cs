@@ -24,9 +24,6 @@ public class LauncherTests
         return output;
     }
 
-    /// <summary>An empty scene at a game's build index; the game's own scene, registered first, is the one loaded when it exists.</summary>
-    static void GameScene(int index) => Host.RegisterScene(index, "game" + index, null);
-
     static LoadGameManager Launcher => Object.FindObjectOfType<LoadGameManager>();
 
     [Fact]
@@ -55,7 +52,6 @@ public class LauncherTests
     public void L2_NewDevice_DownloadsGameThenOpensIt()
     {
         using var s = new Session("0");
-        GameScene(3);
         var output = s.Do("send LoadGameManager playGame 3");
         Assert.Equal(new[] { "3" }, Launcher.loadingGameList);
         output += WaitFor(s, () => PlayerPrefs.HasKey("allGame3"));
@@ -117,7 +113,6 @@ public class LauncherTests
         using var s = new Session();
         PlayerPrefs.SetString("allGame3", "0");
         s.Start("0");
-        GameScene(3);
         var output = s.Do("send LoadGameManager playGame 5", "send LoadGameManager playGame 3");
         Assert.Contains("android: unityGameLoadingList(5)", output);
         Assert.Equal(1f, Launcher.uiPanel[2].alpha);
@@ -158,7 +153,6 @@ public class LauncherTests
     public void L3_ScannedCode_GoesToHost_ShowsOnLabel_LoadsScene1()
     {
         using var s = new Session("MainUI");
-        GameScene(1);
         var output = s.Do("send MainUIManager onScannerMessage GUN-42");
         Assert.Contains("android: StartToConnect(GUN-42)", output);
         Assert.Equal("GUN-42", GameObject.Find("ab").GetComponent<UILabel>().text);
@@ -173,7 +167,6 @@ public class LauncherTests
     public void L3_StartLoadShowsUI_StartGameLoadsASecondLater_ExitGameQuits()
     {
         using var s = new Session("MainUI");
-        GameScene(1);
         s.Do("send MainUIManager StartLoad");
         Assert.True(GameObject.Find("Slider") != null);
         s.Do("send MainUIManager StartGame x", "wait 0.8");

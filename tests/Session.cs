@@ -15,6 +15,7 @@ public sealed class Session : IDisposable
     public Session()
     {
         File.Delete(prefs);
+        UnityEngine.Random.InitState(7);   // the same draws in every run, whatever ran before
         Player = new Player(Out, prefs);
     }
 

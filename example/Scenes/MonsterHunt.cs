@@ -136,9 +136,7 @@ public static partial class Scenes
     static void HuntLevel(bool war, int level)
     {
         string p = war ? "zd" : "ms";
-        if (BehaviourComponentFactory.Instance == null)
-            Host.Call(Obj("VuforiaFactory").Add<ComponentFactoryStarterBehaviour>(), "Awake", null);
-        else Obj("VuforiaFactory").Add<ComponentFactoryStarterBehaviour>();
+        Host.Wake(Obj("VuforiaFactory").Add<ComponentFactoryStarterBehaviour>());
 
         // The player: the AR camera with the manager, "mine" (what monsters walk to and hit), guns.
         var cam = MainCamera(new Vector3(0, 61, -8));

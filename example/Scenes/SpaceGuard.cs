@@ -1,7 +1,7 @@
 // Space guard (build index 1, "SpaceGuard") and black hole (build index 7, "BlackHole": GameManager's
 // BlackHoleDemage "BlackHole"), one builder. GameManager sits on the main camera with the NGUI it
 // drives under the UI camera "Camera1"; "mine" is the player the shots fly to; the NPCs come from the
-// asset server (bundle lists SpaceGuardAndroid and BlackHoleAndroid), built here as prefabs with
+// asset server (bundle list GameAssetSpaceAndroid, which the launcher's main load shares), built here as prefabs with
 // their birth clip (entry state, 1 s: StartMove), shots, shields, HP/lock labels and drop items.
 using System.Linq;
 using UnityEngine;
@@ -113,7 +113,7 @@ public static partial class Scenes
         var download = Obj("DownloadAssetBundle").Add<DownloadAssetBundle>(d =>
         {
             d.loadType = hole ? DownloadAssetBundle.LOADTYPE.黑洞 : DownloadAssetBundle.LOADTYPE.太空;
-            d.assetbundleName = hole ? "BlackHoleAndroid" : "SpaceGuardAndroid";
+            d.assetbundleName = "GameAssetSpaceAndroid";
             d.serverAddress = Player.ServerAddress;
         });
 

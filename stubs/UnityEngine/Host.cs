@@ -52,6 +52,8 @@ namespace UnityEngine
         /// <summary>Clears the world: every object, scene and prefab, and the engine's clocks and input.</summary>
         public static void Reset()
         {
+            // What the last world held is gone: it equals null to any static still pointing at it.
+            foreach (var go in objects.Concat(prefabs.Values).ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); scenes.Clear(); prefabs.Clear();
             pendingLoad = null; SceneManager.current = default;
             Time.timeScale = 1; Time.time = Time.unscaledTime = 0;

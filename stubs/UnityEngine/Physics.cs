@@ -146,7 +146,8 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public const int DefaultRaycastLayers = ~4;
         public const int AllLayers = ~0;
-        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        // Lists, not sets: messages go out in the scene's order, the same in every run.
+        static readonly List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
 
         static IEnumerable<Collider> Live() => Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
 
@@ -185,7 +186,7 @@ namespace UnityEngine
             foreach (var rb in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) rb.Step(dt);
             foreach (var agent in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<AI.NavMeshAgent>()).ToList()) agent.Step(dt);
             var live = Live().ToList();
-            var now = new HashSet<(Collider, Collider)>();
+            var now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
@@ -197,7 +198,7 @@ namespace UnityEngine
             // As in Unity, a collider destroyed, deactivated or disabled while touching sends no exit.
             foreach (var p in touching.Where(p => !now.Contains(p) && p.Item1.Live && p.Item2.Live).ToList()) Send(p, "OnTriggerExit");
             touching.Clear();
-            touching.UnionWith(now);
+            touching.AddRange(now);
         }
 
         static void Send((Collider a, Collider b) p, string msg)
