@@ -16,17 +16,9 @@ namespace UnityEngine
         public Color color = Color.white;
         public Texture mainTexture;
         public Shader shader;
-        public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
         public Material() { }
         public Material(Material m) { color = m.color; mainTexture = m.mainTexture; shader = m.shader; name = m.name; }
         public Material(Shader s) { shader = s; }
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public void SetColor(string p, Color c) { if (p == "_Color") color = c; else props[p] = c; }
-        public Color GetColor(string p) => p == "_Color" ? color : props.TryGetValue(p, out var v) ? (Color)v : default;
-        public void SetFloat(string p, float f) => props[p] = f;
-        public float GetFloat(string p) => props.TryGetValue(p, out var v) ? (float)v : 0;
-        public void SetTexture(string p, Texture t) { if (p == "_MainTex") mainTexture = t; else props[p] = t; }
-        public void SetTextureOffset(string p, Vector2 o) => mainTextureOffset = o;
     }
     public class Texture : Object { public int width, height; }
     public class Texture2D : Texture
@@ -37,7 +29,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) => new Sprite { texture = t, name = t?.name };
     }
     public class Mesh : Object { }
     public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
@@ -59,7 +50,6 @@ namespace UnityEngine
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
 
     public class LineRenderer : Renderer
     {
@@ -68,14 +58,9 @@ namespace UnityEngine
         public float startWidth, endWidth;
         public Color startColor, endColor;
         public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-        public int numPositions { get => positionCount; set => positionCount = value; }
-        public void SetVertexCount(int n) => positionCount = n;
         public void SetPosition(int i, Vector3 p) => points[i] = p;
         public Vector3 GetPosition(int i) => points[i];
-        public void SetWidth(float a, float b) { startWidth = a; endWidth = b; }
-        public void SetColors(Color a, Color b) { startColor = a; endColor = b; }
     }
-    public class TrailRenderer : Renderer { public float time; }
 
     public class ParticleSystem : Component
     {
@@ -89,14 +74,10 @@ namespace UnityEngine
         public void Stop(bool withChildren) => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void Clear() { }
-        public void Emit(int count) { }
-        public void Simulate(float t) { }
     }
 
-    public class Light : Behaviour { public Color color = Color.white; public float intensity = 1, range = 10; }
 
     public class AudioClip : Object { public float length = 1; }
-    public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -113,11 +94,8 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) => played.Add(c);
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
-        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
     }
 
-    public class RuntimeAnimatorController : Object { }
 
     /// <summary>An animation event of the host's clips: when the parameter (trigger or bool set
     /// true; null for the entry state, when the Animator starts) has been set, after the delay, the
@@ -131,7 +109,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
         public bool applyRootMotion;
         /// <summary>The clips' events, set by the host.</summary>
@@ -153,7 +130,6 @@ namespace UnityEngine
                 due.Add((Time.time + e.time, e));
         }
         public void SetTrigger(string name) { parameters[name] = true; Fire(name); }
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool v)
         {
             bool was = GetBool(name);
@@ -161,15 +137,9 @@ namespace UnityEngine
             if (v && !was) Fire(name);
         }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int v) { parameters[name] = v; Fire(name + "=" + v); }
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetFloat(string name, float v) => parameters[name] = v;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void Play(string state) { parameters["state"] = state; Fire(state); }
         public void Play(string state, int layer) => Play(state);
         public void Play(string state, int layer, float normalizedTime) => Play(state);
-        public void CrossFade(string state, float t) => Play(state);
-        public void Rebind() { parameters.Clear(); due.Clear(); entered = false; }
 
         internal static void Tick()
         {
@@ -188,23 +158,16 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationState { public float speed = 1, time, length = 1; public string name; }
-    public class AnimationClip : Object { public float length = 1; }
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
         public bool playAutomatically = true;
         public string lastPlayed;
         public bool isPlaying => lastPlayed != null;
-        public bool Play() { lastPlayed = clip?.name ?? ""; return true; }
         public bool Play(string name) { lastPlayed = name; return true; }
         public void Stop() => lastPlayed = null;
-        public void CrossFade(string name) => Play(name);
-        public AnimationState this[string name] => new AnimationState { name = name };
     }
 
     public class Canvas : Behaviour { public Camera worldCamera; }
-    public class CanvasGroup : Component { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
 }
 
 namespace UnityEngine.Events
@@ -240,7 +203,6 @@ namespace UnityEngine.UI
         /// <summary>Kept within 0..1, as Unity clamps it.</summary>
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
         public Type type;
-        public void SetNativeSize() { }
     }
     public class RawImage : Graphic { public Texture texture; }
     public class Selectable : Behaviour { public bool interactable = true; }
@@ -255,7 +217,6 @@ namespace UnityEngine.UI
         float v;
         public float value { get => v; set => v = Mathf.Clamp(value, minValue, maxValue); }
     }
-    public class Toggle : Selectable { public bool isOn; }
 }
 
 namespace UnityEngine

@@ -67,7 +67,7 @@ namespace UnityEngine
         {
             if (i < 0) return false;
             var scene = scenes[i];
-            foreach (var go in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(go);
+            foreach (var go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             destroyQueue.RemoveAll(d => d.obj.destroyed);
             SceneManager.current = new Scene { buildIndex = scene.index, name = scene.name };
             Output.WriteLine("scene: " + scene.name);

@@ -14,7 +14,6 @@ namespace UnityEngine
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public struct RaycastHit
     {
@@ -96,15 +95,7 @@ namespace UnityEngine
             return -b - (float)Math.Sqrt(disc);
         }
     }
-    public class CapsuleCollider : BoxCollider { public float radius = 0.5f, height = 2; }
-    public class MeshCollider : BoxCollider { }
 
-    public class Collision
-    {
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Collider collider;
-    }
 
     public class Rigidbody : Component
     {
@@ -124,9 +115,6 @@ namespace UnityEngine
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
             }
         }
-        public void AddTorque(Vector3 torque) { }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void Sleep() => velocity = Vector3.zero;
 
         internal void Step(float dt)
         {
@@ -175,10 +163,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
 
-        public static Collider[] OverlapSphere(Vector3 p, float r, int layerMask = AllLayers) =>
-            Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Overlap(c.bounds, new Bounds(p, Vector3.one * r * 2))).ToArray();
-
-        static bool Overlap(Bounds a, Bounds b) => a.Intersects(b);
 
         // One physics step: rigidbodies and agents move, then trigger enter/exit messages.
         internal static void Step(float dt)
@@ -192,7 +176,7 @@ namespace UnityEngine
                 {
                     var (a, b) = (live[i], live[j]);
                     if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject) continue;
-                    if (Overlap(a.bounds, b.bounds)) now.Add((a, b));
+                    if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
                 }
             foreach (var p in now.Where(p => !touching.Contains(p)).ToList()) Send(p, "OnTriggerEnter");
             // As in Unity, a collider destroyed, deactivated or disabled while touching sends no exit.
@@ -232,7 +216,6 @@ namespace UnityEngine
             return transform.position + transform.TransformDirection(l);
         }
         public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
         public Ray ScreenPointToRay(Vector3 s)
         {
             if (orthographic) return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), transform.forward);
@@ -243,10 +226,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1280, height = 720;
-        public static bool fullScreen = true;
-        public static int sleepTimeout;
     }
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 }
 
 namespace UnityEngine.AI
@@ -260,14 +240,8 @@ namespace UnityEngine.AI
         public Vector3 destination { get => dest; set => SetDestination(value); }
         public bool SetDestination(Vector3 target) { dest = target; hasPath = true; return true; }
         public Vector3 velocity { get; set; }
-        public bool hasPath_ => hasPath;
-        public float remainingDistance => hasPath ? Vector3.Distance(Flat(transform.position), Flat(dest)) : 0;
-        public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public void Stop() => isStopped = true;
         public void Resume() => isStopped = false;
-        public void ResetPath() => hasPath = false;
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
 
         // Walks straight to the destination at its speed, on the ground plane of its own height.

@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float time, unscaledTime, deltaTime, unscaledDeltaTime, timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         internal static void Advance(float dt)
         {
             frameCount++;
@@ -58,12 +56,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int b) => up[b];
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
         public static bool GetKey(KeyCode k) => keysHeld.Contains(k) || keysDown.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => false;
         public static bool GetButtonDown(string button) => button == "Fire1" && down[0];
         public static bool GetButton(string button) => button == "Fire1" && held[0];
-        public static float GetAxis(string axis) => 0;
-        public static int touchCount => 0;
-        public static bool anyKeyDown => keysDown.Count > 0 || down.Any(d => d);
 
         // Host side.
         public static void Press(int button = 0) { held[button] = true; down[button] = true; }
@@ -141,13 +135,10 @@ namespace UnityEngine
 
         static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void SetInt(string key, int value) => Set(key, "i:" + value);
-        public static void SetFloat(string key, float value) => Set(key, "f:" + value.ToString(CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, "s:" + value);
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out var v) && v.StartsWith("i:") ? int.Parse(v.Substring(2)) : def;
-        public static float GetFloat(string key, float def = 0) => Values.TryGetValue(key, out var v) && v.StartsWith("f:") ? float.Parse(v.Substring(2), CultureInfo.InvariantCulture) : def;
         public static string GetString(string key, string def = "") => Values.TryGetValue(key, out var v) && v.StartsWith("s:") ? v.Substring(2) : def;
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
@@ -163,9 +154,7 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static bool runInBackground, isPlaying = true;
         public static string persistentDataPath = Path.GetTempPath(), streamingAssetsPath = "", dataPath = "";
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static void Quit() => Host.Quit();
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public class AsyncOperation : CustomYieldInstruction
@@ -223,13 +212,11 @@ namespace UnityEngine
     public static class Caching
     {
         public static bool ready = true;
-        public static bool ClearCache() => true;
     }
 
     public static class Resources
     {
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static T Load<T>(string path) where T : Object => Host.prefabs.TryGetValue(path, out var p) ? p as T : null;
     }
 
     public struct Hash128
@@ -287,7 +274,6 @@ namespace UnityEngine
             name = Path.GetFileName(url.Split('?')[0]);
             lines = text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
         }
-        public string[] GetAllAssetNames() => lines;
         public Object mainAsset => lines.Length > 0 ? LoadAsset(lines[0]) : null;
         public Object LoadAsset(string assetName) => LoadAsset(assetName, typeof(GameObject));
         public T LoadAsset<T>(string assetName) where T : Object => LoadAsset(assetName, typeof(T)) as T;
@@ -320,7 +306,6 @@ namespace UnityEngine
         public string[] GetAllAssetBundles() => bundles.Keys.ToArray();
         public Hash128 GetAssetBundleHash(string bundle) => bundles.TryGetValue(bundle, out var b) && b.Length > 0 ? new Hash128(b[0]) : default;
         public string[] GetAllDependencies(string bundle) => bundles.TryGetValue(bundle, out var b) ? b.Skip(1).ToArray() : new string[0];
-        public string[] GetDirectDependencies(string bundle) => GetAllDependencies(bundle);
     }
 
     public class AndroidJavaObject : IDisposable
@@ -333,7 +318,6 @@ namespace UnityEngine
             return r == null ? default : r is T t ? t : (T)Convert.ChangeType(r, typeof(T), CultureInfo.InvariantCulture);
         }
         public T GetStatic<T>(string fieldName) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("activity") : default;
-        public void CallStatic(string methodName, params object[] args) => Host.Android(methodName, args);
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject
