@@ -68,7 +68,8 @@ public class Player : IDisposable
                 var target = GameObject.Find(words[1]) ?? Host.SceneObjects.FirstOrDefault(g => g.name == words[1])
                     ?? Host.SceneObjects.FirstOrDefault(g => g.GetComponents<MonoBehaviour>().Any(m => m.GetType().Name == words[1]));
                 if (target == null) { Host.Output.WriteLine("no object " + words[1]); return; }
-                foreach (var mb in target.GetComponents<MonoBehaviour>()) Host.Call(mb, words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                if (!target.GetComponents<MonoBehaviour>().Select(mb => Host.Call(mb, words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null)).ToList().Contains(true))
+                    Host.Output.WriteLine("no script on " + target.name + " has a method " + words[2]);
                 break;
             case "gun":
                 var gun = Object.FindObjectOfType<ReciveBluetooth>();
@@ -99,7 +100,10 @@ public class Player : IDisposable
                 }
                 break;
             case "track":
-                foreach (var marker in Object.FindObjectsOfType<Vuforia.TrackableBehaviour>())
+                // Every marker, or the first one whose name starts with the name given.
+                var markers = Object.FindObjectsOfType<Vuforia.TrackableBehaviour>();
+                if (words.Length > 2) markers = markers.Where(m => m.name.StartsWith(words[2])).Take(1).ToArray();
+                foreach (var marker in markers)
                     marker.OnTrackerUpdate(words[1] == "found" ? Vuforia.TrackableBehaviour.Status.TRACKED : Vuforia.TrackableBehaviour.Status.NOT_FOUND);
                 break;
             case "wait": Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
@@ -116,6 +120,8 @@ public class Player : IDisposable
     /// <summary>Prints the visible UI: labels and texts, fills, slider values, panel alpha.</summary>
     void Show()
     {
+        // A disabled Canvas hides the texts and images under it.
+        static bool Drawn(Behaviour b) => b.enabled && b.GetComponentInParent<Canvas>() is not { enabled: false };
         var o = Host.Output;
         o.WriteLine("[" + SceneManager.GetActiveScene().name + "] time " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + (Time.timeScale != 1 ? " timeScale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) : ""));
         foreach (var g in Host.SceneObjects.Where(g => g.activeInHierarchy).ToList())
@@ -123,9 +129,9 @@ public class Player : IDisposable
                 switch (c)
                 {
                     case UILabel l: o.WriteLine($"  {g.name}: \"{l.text}\"" + (l.alpha < 1 ? $" alpha {l.alpha:F2}" : "")); break;
-                    case UnityEngine.UI.Text t when t.enabled: o.WriteLine($"  {g.name}: \"{t.text}\""); break;
+                    case UnityEngine.UI.Text t when Drawn(t): o.WriteLine($"  {g.name}: \"{t.text}\""); break;
                     case UITexture u when u.fillAmount < 1 || u.alpha < 1: o.WriteLine($"  {g.name} fill {u.fillAmount:F2}" + (u.alpha < 1 ? $" alpha {u.alpha:F2}" : "")); break;
-                    case UnityEngine.UI.Image i when i.enabled && (i.fillAmount < 1 || i.sprite != null): o.WriteLine($"  {g.name}" + (i.sprite != null ? " sprite " + i.sprite.name : "") + (i.fillAmount < 1 ? $" fill {i.fillAmount:F2}" : "")); break;
+                    case UnityEngine.UI.Image i when Drawn(i) && (i.fillAmount < 1 || i.sprite != null): o.WriteLine($"  {g.name}" + (i.sprite != null ? " sprite " + i.sprite.name : "") + (i.fillAmount < 1 ? $" fill {i.fillAmount:F2}" : "")); break;
                     case UISlider s: o.WriteLine($"  {g.name} value {s.value:F2}"); break;
                     case UnityEngine.UI.Slider s: o.WriteLine($"  {g.name} value {s.value:F2}"); break;
                     case UIPanel p when p.alpha < 1: o.WriteLine($"  {g.name} alpha {p.alpha:F2}"); break;

@@ -39,10 +39,11 @@ public class FruitGyroController : MonoBehaviour
     }
 
     /// <summary>
-    /// Attach and calibrate the gyro, as Start does.
+    /// Turn the controller on, then attach and calibrate the gyro, as Start does.
     /// </summary>
     public void StartGyro()
     {
+        enabled = true;
         Start();
     }
 

@@ -1,6 +1,7 @@
 /*
  * Drives one button of the level picker. A level is unlocked when PlayerPrefs holds
- * "mlevel"+levelID, and the stored star count from 0 to 3 sets the star fill. Level 1 is always
+ * levelKey+levelID ("mlevel" for monster hunt, "zlevel" for the battlefield), and the stored star
+ * count from 0 to 3 sets the star fill. Level 1 is always
  * unlocked, because its key is seeded with 0 stars. QuitGame tells the host through
  * unitySetEnterOrExit and goes back to scene 0 one second later.
  */
@@ -15,12 +16,13 @@ public class MsChooseUI : MonoBehaviour
 	public GameObject starBG;
 	private bool isLock = true;
 	public string levelName;
+	public string levelKey = "mlevel";
 	void Start ()
 	{
-		if (!PlayerPrefs.HasKey ("mlevel1")) {
-			PlayerPrefs.SetInt ("mlevel1", 0);
+		if (!PlayerPrefs.HasKey (levelKey + "1")) {
+			PlayerPrefs.SetInt (levelKey + "1", 0);
 		}
-		if (!PlayerPrefs.HasKey ("mlevel" + levelID.ToString ())) {
+		if (!PlayerPrefs.HasKey (levelKey + levelID.ToString ())) {
 			isLock = true;
 			starBG.SetActive (false);
 			lockObj.SetActive (true);
@@ -28,7 +30,7 @@ public class MsChooseUI : MonoBehaviour
 			isLock = false;
 			starBG.SetActive (true);
 			lockObj.SetActive (false);
-			Init (PlayerPrefs.GetInt ("mlevel" + levelID.ToString ()));
+			Init (PlayerPrefs.GetInt (levelKey + levelID.ToString ()));
 		}
 	}
 	

@@ -78,7 +78,9 @@ public class FruitTests
         s.Do("send JumpScence Level2");
         Assert.Equal("Play", Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("LevelID"));
-        Assert.Contains("TextNextWave: \"30\"", s.Do("show"));
+        Assert.DoesNotContain("TextNextWave", s.Do("show"));                  // its Canvas is off until the download is in
+        Assert.Contains("TextNextWave: \"30\"", s.Do("wait 2", "show"));
+        Assert.Contains("no script on UI has a method Level2", s.Do("send PlayFruitUIStaict Level2"));
     }
 
     [Theory]

@@ -203,10 +203,7 @@ public class GunTests
     {
         using var s = new Session("Play");
         s.Do("wait 1");
-        Assert.Equal(90, Camera.main.transform.eulerAngles.x, 0);       // the device lies flat
-        Input.gyro.attitude = Quaternion.Euler(90, 0, 0);                 // held upright
-        s.Do("wait 1");
-        Assert.Equal(1, Vector3.Dot(Camera.main.transform.forward, Vector3.forward), 3);
+        Assert.Equal(1, Vector3.Dot(Camera.main.transform.forward, Vector3.forward), 3);   // held up: the start view kept
         var target = Object.Instantiate(Host.prefabs["StarYellow"], new Vector3(5, 4, 12), Quaternion.identity);
         target.GetComponent<Rigidbody>().isKinematic = true;
         s.Do("aim StarYellow", "wait 1");

@@ -199,10 +199,15 @@ public class LauncherTests
         Assert.DoesNotContain(spawner.Fruit, f => f.name == "gameui");
     }
 
-    [Fact]
-    public void L4_LoadEffectPlaysDownloadedSound_HelpersInstantiateBundleAsset()
+    [Theory]
+    [InlineData("0")]
+    [InlineData("SpaceGuard")]
+    [InlineData("EndlessFire")]
+    [InlineData("Tower_Defence")]
+    public void L4_LoadEffectPlaysDownloadedSound_HelpersInstantiateBundleAsset(string scene)
     {
-        using var s = new Session("0");
+        using var s = new Session(scene);
+        if (Time.timeScale == 0) s.Do("track found");   // tower defence's time runs once its marker is seen
         var da = Object.FindObjectOfType<DownloadAssetBundle>();
         s.Do("send DownloadAssetBundle LoadEffect", "wait 1.2");
         Assert.Equal("5387", da.GetComponent<AudioSource>().played.Last().name);

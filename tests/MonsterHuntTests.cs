@@ -82,6 +82,7 @@ public class MonsterHuntTests
         var after = s.Do("gun b", "show");
         Assert.Equal(0f, M.studyObj.alpha);
         Assert.Contains("ammoList: \"9/10\"", after);
+        Assert.Contains("ammo: \"40/40\"", after);
     }
 
     [Fact]
@@ -225,20 +226,22 @@ public class MonsterHuntTests
     }
 
     [Fact]
-    public void M4_BattlefieldWinsWithZlevelAndLeavesToItsScenes()
+    public void M4_BattlefieldWinsWithZlevelOpensItsPickersNextLevelAndLeavesToItsScenes()
     {
-        using var s = Level3("zdfy0");
+        using var s = Level3("zdfy2");
         Assert.True(M.isBlackHole);
         Assert.Equal("zd_soldier2", M.monsterList_pref[2].name);
         M.curWave = M.maxWave;
         KillAll(s);
         s.Do("wait 2");
-        Assert.Equal(3, PlayerPrefs.GetInt("zlevel3"));
-        Assert.True(PlayerPrefs.HasKey("zlevel4"));
-        Assert.False(PlayerPrefs.HasKey("mlevel3"));
-        Assert.Contains("scene: zdfy0", s.Do("gun a"));
+        Assert.Equal(3, PlayerPrefs.GetInt("zlevel2"));
+        Assert.True(PlayerPrefs.HasKey("zlevel3"));
+        Assert.False(PlayerPrefs.HasKey("mlevel2"));
+        Assert.Contains("scene: zdfy2", s.Do("gun a"));
         s.Do("wait 3");
         M.ExitGame();
         Assert.Contains("scene: zdLoading", s.Do("wait 0.1"));
+        Assert.Equal(1f, Find<MsChooseUI>("level2").starList.fillAmount);
+        Assert.False(Find<MsChooseUI>("level3").lockObj.activeSelf);
     }
 }

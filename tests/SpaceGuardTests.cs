@@ -170,6 +170,10 @@ public class SpaceGuardTests
         output = s.Do("wait 3", "show");
         Assert.DoesNotContain("upgrading", output);
         Assert.True(Input.gyro.enabled);
+        Assert.Equal(Vector3.zero, Camera.main.transform.eulerAngles);    // the start view kept
+        Input.gyro.attitude = Quaternion.identity;                         // the device laid flat
+        s.Do("wait 2");
+        Assert.Equal(90, Camera.main.transform.eulerAngles.x, 0);         // the camera follows it
         Assert.Equal(1, Gm.curGunID);
         Assert.Equal(1f, Gm.AllUI.alpha);
     }

@@ -49,15 +49,16 @@ public class TowerDefenceTests
     }
 
     [Theory]
-    [InlineData(2, 1.2f)]
-    [InlineData(3, 1.5f)]
-    public void T1_StrengthFollowsMarkerId(int id, float strength)
+    [InlineData("ImageTarget2", 1.2f)]
+    [InlineData("ImageTarget3", 1.5f)]
+    public void T1_StrengthFollowsTheMarkerFound_AnotherMarkerShowsTheText(string card, float strength)
     {
         using var s = Start();
-        UnityEngine.Object.FindObjectOfType<DefaultTrackableEventHandler>().id = id;
-        s.Do("track found");
+        s.Do("track found " + card, "wait 3");
         Assert.All(new[] { "fs1", "fs2", "fs3", "towerboss" }, n => Assert.Equal(strength, Host.prefabs[n].GetComponent<Moveing>().Aggressivity));
         Assert.Equal(strength, Host.prefabs["MonsterShot"].GetComponent<Bullet>().AddMonsterAggressivity);
+        Assert.DoesNotContain("OtherMarker", s.Do("show"));
+        Assert.Contains("OtherMarker: \"请使用同一张识别图\"", s.Do("track lost " + card, "track found ImageTarget", "show"));
     }
 
     [Fact]

@@ -115,7 +115,7 @@ public static partial class Scenes
             d.loadType = loadType;
             d.assetbundleName = bundleList;
             d.serverAddress = Player.ServerAddress;
-        });
+        }).gameObject.Add<AudioSource>();
         Obj("ReciveBluetooth").Add<ReciveBluetooth>(r =>
         {
             r.gameType = ReciveBluetooth.GAMETYPE.水果作战;

@@ -39,7 +39,7 @@ public static partial class Scenes
             var stars = Child<UITexture>(starBG, "stars", u => u.fillAmount = 0);
             var locked = Child<UILabel>(button, "lock", l => l.text = "locked", active: false);
             int n = i;
-            button.Add<MsChooseUI>(c => { c.levelID = n + 1; c.levelName = scenes[n]; c.starList = stars; c.starBG = starBG; c.lockObj = locked.gameObject; });
+            button.Add<MsChooseUI>(c => { c.levelID = n + 1; c.levelName = scenes[n]; c.levelKey = war ? "zlevel" : "mlevel"; c.starList = stars; c.starBG = starBG; c.lockObj = locked.gameObject; });
         }
     }
 
@@ -230,7 +230,7 @@ public static partial class Scenes
             s.studyPicList = Enumerable.Range(0, 4).Select(i => Blank(p + "_study" + i)).ToArray();
             s.studyObj = study; s.studyObj_mask = studyMask; s.def_eff = defEff;
             s.levelID = level; s.hp_ut = hp; s.mp_ut = def; s.def_ut = def;
-            s.firstGun = pistol; s.SecondGun = machine; s.firstGunList = new[] { machine, pistol };
+            s.cur_Ammo = 40; s.firstGun = pistol; s.SecondGun = machine; s.firstGunList = new[] { machine, pistol };
             s.mapList = new[] { map }; s.allCollier = walls; s.maskButtonList = buttons;
             s.starTimeText = time; s.winStar = winStar;
             s.gameTypeID = war ? 1 : 0; s.isBlackHole = war;

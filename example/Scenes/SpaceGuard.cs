@@ -116,6 +116,7 @@ public static partial class Scenes
             d.assetbundleName = "GameAssetSpaceAndroid";
             d.serverAddress = Player.ServerAddress;
         });
+        download.gameObject.Add<AudioSource>();
 
         // Birth points (space: eight around the front; black hole: one under each hole).
         var birth = (hole

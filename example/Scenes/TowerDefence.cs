@@ -178,30 +178,39 @@ public static partial class Scenes
             d.loadType = DownloadAssetBundle.LOADTYPE.塔防;
             d.assetbundleName = "GameAssetMsAndroid";
             d.serverAddress = Player.ServerAddress;
-        });
+        }).gameObject.Add<AudioSource>();
 
-        // The AR marker: the factory starter installs the project's factory, which builds it.
+        // The three marker cards (ids 1-3 set the monsters' strength): the factory starter installs
+        // the project's factory, which builds them. A card's picture is drawn in the editor only.
         Host.Wake(Obj("ARCamera").Add<ComponentFactoryStarterBehaviour>());
-        var marker = Obj("ImageTarget");
-        VuforiaRuntime.CreateImageTarget(marker, "DefTower");
-        // The card's picture, its printed title word (a Word target) and the board's mask (hides
-        // what lies under the board): drawn in the editor only, turned off or masked while Vuforia runs.
-        marker.Add<MeshRenderer>(); marker.Add<MeshFilter>();
-        BehaviourComponentFactory.Instance.AddTurnOffBehaviour(marker);
+        var otherMarker = Label("OtherMarker", "请使用同一张识别图", active: false).gameObject;
+        GameObject Card(string name, string trackable, int id)
+        {
+            var card = Obj(name);
+            VuforiaRuntime.CreateImageTarget(card, trackable);
+            card.Add<MeshRenderer>(); card.Add<MeshFilter>();
+            BehaviourComponentFactory.Instance.AddTurnOffBehaviour(card);
+            card.Add<DefaultTrackableEventHandler>(h =>
+            {
+                h.OpenDEFTower = "DefTower";
+                h.id = id;
+                h.gameobj = world.transform;
+                h.text = otherMarker;
+                h.MonserAttack = monsters;
+                h.BulletAttack = monsterShot;
+            });
+            return card;
+        }
+        var marker = Card("ImageTarget", "DefTower", 1);
+        Card("ImageTarget2", "DefTower2", 2);
+        Card("ImageTarget3", "DefTower3", 3);
+        // The first card's printed title word (a Word target) and the board's mask (hides what lies
+        // under the board): turned off or masked while Vuforia runs.
         var word = Obj("Word", marker);
         BehaviourComponentFactory.Instance.AddWordBehaviour(word);
         word.Add<MeshRenderer>(); Obj("Text", word); word.Add<TurnOffWordBehaviour>();
         var board = Obj("BoardMask", world, new Vector3(0, -0.5f, 10));
         board.Add<MeshRenderer>(r => r.sharedMaterials = new[] { new Material { name = "Board" }, new Material { name = "BoardSide" } });
         BehaviourComponentFactory.Instance.AddMaskOutBehaviour(board).maskMaterial = new Material { name = "DepthMask" };
-        marker.Add<DefaultTrackableEventHandler>(h =>
-        {
-            h.OpenDEFTower = "DefTower";
-            h.id = 1;
-            h.gameobj = world.transform;
-            h.text = Label("OtherMarker", "请使用同一张识别图", active: false).gameObject;
-            h.MonserAttack = monsters;
-            h.BulletAttack = monsterShot;
-        });
     }
 }

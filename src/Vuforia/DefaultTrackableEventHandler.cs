@@ -3,7 +3,8 @@
  * two modes chosen by OpenDEFTower. Start registers with the TrackableBehaviour on the same
  * GameObject, and each status change then reaches OnTrackingFound or OnTrackingLost. In "DefTower"
  * mode, found resumes time, counts sightings in the static Num and sets enemy strength by id, lost
- * sets timeScale to 0, and Update runs the cooldowns and the clock. Any other mode places NPCs,
+ * sets timeScale to 0, and Update runs the cooldowns and the clock for the marker found first (a
+ * card never found, or found after another, runs neither). Any other mode places NPCs,
  * opens the door once and starts the round two seconds after found.
  */
 using UnityEngine;
@@ -63,7 +64,7 @@ namespace Vuforia
 
 		void Update()
 		{
-			if (OpenDEFTower == "DefTower" && TrackingOn) {
+			if (OpenDEFTower == "DefTower" && TrackingOn && temp == id) {
 				// Fixed steps per frame, not scaled by time: at 60 fps 0.0003 drains 0.018 a
 				// second, emptying a full fill in about 56 seconds, and this drain continues while
 				// timeScale is 0.

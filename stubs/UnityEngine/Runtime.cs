@@ -37,7 +37,9 @@ namespace UnityEngine
     public class Gyroscope
     {
         public bool enabled;
-        public Quaternion attitude = Quaternion.identity;
+        /// <summary>The device held up, facing the scene, as a game starts.</summary>
+        public Quaternion attitude = Upright;
+        internal static readonly Quaternion Upright = Quaternion.Euler(90, 0, 0);
         public Vector3 rotationRate, rotationRateUnbiased, gravity = new Vector3(0, -1, 0), userAcceleration;
         public float updateInterval;
     }
@@ -72,7 +74,7 @@ namespace UnityEngine
         {
             EndFrame(); Array.Clear(held, 0, 3);
             mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-            gyro.enabled = false; gyro.attitude = Quaternion.identity;
+            gyro.enabled = false; gyro.attitude = Gyroscope.Upright;
         }
 
         // OnMouseDown / OnMouseEnter / OnMouseExit to the collider under the mouse.

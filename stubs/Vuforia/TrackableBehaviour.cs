@@ -2,6 +2,7 @@
 // The host plays Vuforia's tracker by calling OnTrackerUpdate with the marker's new status; each
 // registered handler then hears the change.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Vuforia
@@ -53,6 +54,11 @@ namespace Vuforia
 		/// </summary>
 		public void OnTrackerUpdate(Status newStatus)
 		{
+			// Vuforia follows one image target at a time (its default): another is not found while
+			// one is tracked.
+			if (this is ImageTargetAbstractBehaviour && newStatus >= Status.DETECTED && mStatus < Status.DETECTED
+				&& FindObjectsOfType<ImageTargetAbstractBehaviour>().Any(t => t != this && t.mStatus >= Status.DETECTED))
+				return;
 			Status previousStatus = mStatus;
 			mStatus = newStatus;
 			if (previousStatus == newStatus)
