@@ -1,9 +1,9 @@
 /*
  * Drives one button of the level picker. A level is unlocked when PlayerPrefs holds
  * levelKey+levelID ("mlevel" for monster hunt, "zlevel" for the battlefield), and the stored star
- * count from 0 to 3 sets the star fill. Level 1 is always
- * unlocked, because its key is seeded with 0 stars. QuitGame tells the host through
- * unitySetEnterOrExit and goes back to scene 0 one second later.
+ * count from 0 to 3 sets the star fill. Level 1 is always unlocked, because its key is seeded with
+ * 0 stars. QuitGame tells the host through unitySetEnterOrExit and goes back to scene 0 one second
+ * later.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
