@@ -7,9 +7,6 @@ using Xunit;
 
 public class TowerDefenceTests
 {
-    // The marker count is static, per app process: each test is a fresh launch.
-    public TowerDefenceTests() => DefaultTrackableEventHandler.Num = 0;
-
     static DefensiveTowerGameManager M => DefensiveTowerGameManager.us;
     static Moveing[] Monsters(string prefix = "fs") =>
         UnityEngine.Object.FindObjectsOfType<Moveing>().Where(m => m.name.StartsWith(prefix)).ToArray();
@@ -201,5 +198,14 @@ public class TowerDefenceTests
         Assert.Matches("UsingTime1: \"游 戏 用 时：0 ： \\d+\"", o);
         Assert.Contains("TowerHp fill 0.00", o);
         Assert.Contains("scene: Tower_Defence", s.Do("gun a"));
+        // The reloaded scene's card is the first one of this load.
+        o = s.Do("wait 0.5", "track found", "wait 5", "show");
+        Assert.DoesNotContain("OtherMarker", o);
+        Assert.True(UnityEngine.Object.FindObjectOfType<DefaultTrackableEventHandler>().TrackingOn);
+        float clock = M.GameSimTime;
+        Assert.Equal(3, M.MonsterClone.Count);
+        s.Do("aim fs", "gun a", "wait 0.5");
+        Assert.Equal(2, M.MonsterClone.Count);
+        Assert.True(M.GameSimTime > clock);
     }
 }

@@ -2,10 +2,10 @@
  * Shows or hides a marker's child content as Vuforia reports it found or lost, and drives one of
  * two modes chosen by OpenDEFTower. Start registers with the TrackableBehaviour on the same
  * GameObject, and each status change then reaches OnTrackingFound or OnTrackingLost. In "DefTower"
- * mode, found resumes time, counts sightings in the static Num and sets enemy strength by id, lost
- * sets timeScale to 0, and Update runs the cooldowns and the clock for the marker found first (a
- * card never found, or found after another, runs neither). Any other mode places NPCs,
- * opens the door once and starts the round two seconds after found.
+ * mode, found resumes time, counts the sightings of this load in the static Num and sets enemy
+ * strength by id, lost sets timeScale to 0, and Update runs the cooldowns and the clock for the
+ * marker found first (a card never found, or found after another, runs neither). Any other mode
+ * places NPCs, opens the door once and starts the round two seconds after found.
  */
 using UnityEngine;
 namespace Vuforia
@@ -21,8 +21,8 @@ namespace Vuforia
 	{
 		#region PRIVATE_MEMBER_VARIABLES
 		/// <summary>
-		/// Shared by every handler and incremented on each DefTower found without ever being reset
-		/// here, so only the first found of the session sees 1.
+		/// Shared by every handler, set back to 0 as the handlers start with their scene and
+		/// incremented on each DefTower found, so only the first found of each load sees 1.
 		/// </summary>
 		public static int Num = 0;
         private TrackableBehaviour mTrackableBehaviour;
@@ -54,6 +54,7 @@ namespace Vuforia
 
         void Start()
 		{
+			Num = 0;
 			TrackingOn = true;
 			mTrackableBehaviour = GetComponent<TrackableBehaviour>();
 			if (mTrackableBehaviour)
