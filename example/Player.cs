@@ -103,7 +103,7 @@ public class Player : IDisposable
                 // Every marker, or the first one whose name starts with the name given.
                 var markers = Object.FindObjectsOfType<Vuforia.TrackableBehaviour>();
                 if (words.Length > 2) markers = markers.Where(m => m.name.StartsWith(words[2])).Take(1).ToArray();
-                if (markers.Length == 0) { Host.Output.WriteLine("no marker " + words[2]); return; }
+                if (markers.Length == 0) { Host.Output.WriteLine(words.Length > 2 ? "no marker " + words[2] : "no marker"); return; }
                 var status = words[1] == "found" ? Vuforia.TrackableBehaviour.Status.TRACKED : Vuforia.TrackableBehaviour.Status.NOT_FOUND;
                 foreach (var marker in markers) marker.OnTrackerUpdate(status);
                 if (words.Length > 2 && markers[0].CurrentStatus != status) Host.Output.WriteLine(markers[0].name + " not found: another image target is tracked");
