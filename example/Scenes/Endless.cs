@@ -68,8 +68,7 @@ public static partial class Scenes
         strip.Add<testDestory>(t => { t.pic = pictures.ToList(); t.pos = slots.Select(g => g.transform).ToList(); t.moveTarget = strip.transform; t.isMove = false; }); // EndlessFruitCreat moves it
         var hitPos = Obj("HitPos", canvasGo, new Vector3(300, 300, 0));
         var endPos = Obj("EndPos", canvasGo, new Vector3(500, 300, 0));
-        var crosshair = Obj("Crosshair", Obj("GunUI")); // on an NGUI root: the gun moves it in its units (1/360)
-        crosshair.transform.parent.localScale = Vector3.one / 360f;
+        var crosshair = GunCrosshair();
 
         // The thrower, three points below the view, throwing up.
         var creat = Obj("EndlessFruitCreat").Add<EndlessFruitCreat>(c =>

@@ -167,8 +167,7 @@ public static partial class Scenes
         var combPic = Child<Image>(combo, "CombPic");
         var locks = Enumerable.Range(1, 4).Select(i => Child<Image>(ui, "SkillLock" + i)).ToArray();
         var bigFire = Obj("BigGunFire", ui, active: false);
-        var crosshair = Obj("Crosshair", Obj("GunUI")); // on an NGUI root: the gun moves it in its units (1/360)
-        crosshair.transform.parent.localScale = Vector3.one / 360f;
+        var crosshair = GunCrosshair();
         var pause = new GameObject("PauseImage").Add<RectTransform>().gameObject;
         pause.transform.SetParent(ui.transform, false);
         pause.transform.localScale = Vector3.zero;

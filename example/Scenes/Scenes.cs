@@ -56,4 +56,12 @@ public static partial class Scenes
         cam.gameObject.Add<AudioSource>();
         return cam;
     }
+
+    /// <summary>The gun's crosshair, on an NGUI root: the gun moves it in its units (1/360).</summary>
+    public static GameObject GunCrosshair()
+    {
+        var crosshair = Obj("Crosshair", Obj("GunUI"));
+        crosshair.transform.parent.localScale = Vector3.one / 360f;
+        return crosshair;
+    }
 }

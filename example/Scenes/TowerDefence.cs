@@ -161,8 +161,7 @@ public static partial class Scenes
         });
 
         // The gun's receiver and its crosshair (obj1 on the UI, obj following it).
-        var crosshair = Obj("Crosshair", Obj("GunUI")); // on an NGUI root: the gun moves it in its units (1/360)
-        crosshair.transform.parent.localScale = Vector3.one / 360f;
+        var crosshair = GunCrosshair();
         var aimPoint = Obj("AimPoint");
         Obj("ReciveBluetooth").Add<ReciveBluetooth>(r =>
         {
