@@ -660,8 +660,10 @@ public class GameManager : MonoBehaviour
         {
             RecordAmmo();
         }
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
             PlayerPrefs.DeleteAll();
+#endif
         if (Input.GetMouseButtonDown(1))
         {
             StartSkill();
@@ -1297,7 +1299,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            CancelInvoke();
+            CancelInvoke("CreatHoleNpc");
         }
     }
 

@@ -675,7 +675,7 @@ public class NpcManager : MonoBehaviour
     }
     public void Hitby(int _demage)
     {
-        if (!isStart)
+        if (!isStart || isDead)
         {
             return;
         }

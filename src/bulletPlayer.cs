@@ -61,7 +61,7 @@ public class bulletPlayer : MonoBehaviour {
     {
         if (typeID == 0)
         {
-            bulletTrans.transform.RotateAround(pos1.localPosition , Vector3.up, 5.0f);
+            bulletTrans.transform.RotateAround(pos1.position , Vector3.up, 5.0f);
             transform.Translate(Vector3.forward * 10.0f * Time.deltaTime);
         }
     }

@@ -121,6 +121,27 @@ public class SpaceGuardTests
     }
 
     [Fact]
+    public void S2_ANpcHitAgainWhileItFallsIsKilledOnce()
+    {
+        using var s = Play();
+        s.Do("wait 1.2");
+        var npc = Npcs[0];
+        npc.Hitby(10000);
+        npc.Hitby(10000);
+        s.Do("wait 2.2");
+        Assert.Equal(1, Gm.KillMonsterNum);
+    }
+
+    [Fact]
+    public void S2_TheBigSkillBombSpinsAboutItself()
+    {
+        using var s = Play();
+        s.Do("wait 30", "gun c", "wait 0.6");
+        var bomb = Player.FindActive("sg_bomb").GetComponent<bulletPlayer>();
+        Assert.True(Vector3.Distance(bomb.transform.position, bomb.bulletTrans.transform.position) < 0.01f);
+    }
+
+    [Fact]
     public void S3_ClearedWavesBringTheNextThenTheWinAndWinGameGoesToLevel2()
     {
         using var s = Play();
@@ -201,6 +222,17 @@ public class SpaceGuardTests
         Assert.Empty(Gm.TempNpc);
     }
 
+    [Fact]
+    public void S3_KeyAInPlayKeepsTheStoredStars()
+    {
+        using var s = new Session();
+        PlayerPrefs.SetInt("tlevel1", 3);
+        PlayerPrefs.SetInt("star", 3);
+        s.Start("1");
+        s.Do("wait 2", "send GameManager ChooseLevel 1", "wait 5", "key A");
+        Assert.Equal((3, 3), (PlayerPrefs.GetInt("tlevel1"), PlayerPrefs.GetInt("star")));
+    }
+
     [Theory]
     [InlineData(100f, 3, 1f)]
     [InlineData(45f, 2, 0.669f)]
@@ -268,6 +300,17 @@ public class SpaceGuardTests
         npc.cur_HP = npc.max_HP = 1000;
         s.Do("aim " + npc.name.Replace("(Clone)", ""), "wait 0.1", "aim " + npc.name.Replace("(Clone)", ""), "gun a", "gun a");
         Assert.Equal(1000 - npcLoss, npc.cur_HP);
+    }
+
+    [Fact]
+    public void S5_ACrowdAtTheHoleStopsItsSpawnsButNotTheShieldClosing()
+    {
+        using var s = Play("7");
+        s.Do("wait 10", "send GameManager OpenDef", "send GameManager Hitby 10");
+        for (int i = 0; i < 5; i++) s.Do("send GameManager CreatHoleNpc");
+        Assert.Equal(4, Gm.TempNpc.Count);
+        s.Do("wait 5.5");
+        Assert.False(Gm.isDef);
     }
 
     [Fact]
