@@ -750,12 +750,12 @@ public class GameManager : MonoBehaviour
         {
             if (BlackHoleDemage == "BlackHole")
             {
-                cur_HP += 100;
+                cur_HP = Mathf.Min(cur_HP + 100, max_HP);
                 SetHP();
             }
             else
             {
-                cur_HP += 750;
+                cur_HP = Mathf.Min(cur_HP + 750, max_HP);
                 SetHP();
             }
         }
@@ -763,12 +763,12 @@ public class GameManager : MonoBehaviour
         {
             if (BlackHoleDemage == "BlackHole")
             {
-                cur_HP += 200;
+                cur_HP = Mathf.Min(cur_HP + 200, max_HP);
                 SetHP();
             }
             else
             {
-                cur_HP += 750;
+                cur_HP = Mathf.Min(cur_HP + 750, max_HP);
                 SetHP();
             }
         }
@@ -874,6 +874,7 @@ public class GameManager : MonoBehaviour
             }
             ShowTips("子弹不足!");
             _audio.PlayOneShot(allAudio[1]);
+            fireTX.SetActive(false);
             return;
         }
         if (curGunID == 0)
@@ -902,7 +903,7 @@ public class GameManager : MonoBehaviour
 
         if (!isSkill)
         {
-            if (cur_Ammo <= 0)
+            if (cur_Ammo < 0)
             {
 
                 ShowTips("子弹不足!");
@@ -1262,6 +1263,7 @@ public class GameManager : MonoBehaviour
         BlackHole[limt].SetActive(true);
         BlackHole[limt].GetComponent<NpcManager>().SetBlackHoleHp(BlackHoleHP);
         BlackHoleHP += 30;
+        CancelInvoke("CreatHoleNpc");
         InvokeRepeating("CreatHoleNpc", 3, UnityEngine.Random.Range(6f, 10f));
     }
     public void CreatHoleNpc()

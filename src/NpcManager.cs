@@ -319,14 +319,14 @@ public class NpcManager : MonoBehaviour
         var clone1 = (BulletManager)Instantiate(myBulletPref, shootPosList[1].position, shootPosList[1].transform.rotation);
         {
             clone1.Init(myAttackTarget, typeID + 1, 1);
-            clone.demage = demage;
+            clone1.demage = demage;
         }
         yield return new WaitForSeconds(0.1f);
         // Instantiate bullet.
         var clone2 = (BulletManager)Instantiate(myBulletPref, shootPosList[2].position, shootPosList[2].transform.rotation);
         {
             clone2.Init(myAttackTarget, typeID + 1, 0);
-            clone.demage = demage;
+            clone2.demage = demage;
         }
 
         isSkill = false;

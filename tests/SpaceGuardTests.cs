@@ -106,7 +106,7 @@ public class SpaceGuardTests
         s.Do("gun b");
         Assert.Equal("14/15", Gm.GetType().GetField("ammoText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Gm) is UILabel l ? l.text : null);
         s.Do("wait 40", "gun h");
-        Assert.True(Gm.cur_HP > 1000);
+        Assert.Equal(1000, Gm.cur_HP);
         // Gun switch: locked before level 5 without the "gun" key; the machine gun fires while held.
         s.Do("gun d");
         Assert.Equal(0, Gm.curGunID);
