@@ -821,6 +821,8 @@ public class DownloadAssetBundle1 : MonoBehaviour
 
 			if (!string.IsNullOrEmpty (www.error)) {
 				Debug.LogError (www.error);
+				myAssetBundleListNum++;
+				StartCoroutine (CheckDownloadStart());
 			}
 			else {
 

@@ -370,6 +370,8 @@ public class DownloadAssetBundle : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			Debug.LogError(www.error);
+			myAssetBundleListNum += 1;
+			StartCoroutine(CheckDownloadStart());
 		}
 		else
         {
@@ -686,6 +688,8 @@ public class DownloadAssetBundle : MonoBehaviour
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogError(www.error);
+                myAssetBundleListNum += 1;
+                StartCoroutine(CheckDownloadStart());
             }
             else
             {

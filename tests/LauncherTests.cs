@@ -150,6 +150,21 @@ public class LauncherTests
     }
 
     [Fact]
+    public void L2_BundleFails_LoadGoesOnWithTheRest()
+    {
+        using var s = new Session("0");
+        var output = s.Do("send LoadGameManager playGame 3");
+        var load = Object.FindObjectOfType<DownloadAssetBundle1>();
+        string address = load.serverAddress;
+        load.serverAddress += "/missing";   // the network fails for the first bundle, then comes back
+        for (int i = 0; i < 30 && !output.Contains("Error: 404"); i++) output += s.Do("wait 0.034");
+        load.serverAddress = address;
+        output += WaitFor(s, () => PlayerPrefs.HasKey("allGame3")) + s.Do("wait 1.1");
+        Assert.Equal("1", LoadValues(output, "3").Last());
+        Assert.Empty(Launcher.loadingGameList);
+    }
+
+    [Fact]
     public void L3_ScannedCode_GoesToHost_ShowsOnLabel_LoadsScene1()
     {
         using var s = new Session("MainUI");
@@ -197,6 +212,16 @@ public class LauncherTests
         // The list shares its manifest with the main load's "gameui", which the game does not take.
         Assert.All(spawner.Fruit, f => Assert.Contains(f.name.ToLower(), spawner.FruitNameList));
         Assert.DoesNotContain(spawner.Fruit, f => f.name == "gameui");
+    }
+
+    [Fact]
+    public void L4_InGameManifestFails_GameStillStarts()
+    {
+        using var s = new Session();
+        Player.ServerAddress += "/missing";
+        var output = s.Start("SpaceGuard") + s.Do("wait 1.5");
+        Assert.Contains("Error: 404", output);
+        Assert.True(GameManager.gm.isStartRunGame);
     }
 
     [Theory]
