@@ -789,7 +789,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 		GameObject _gmNpc = null;
 		try
 		{
-			_gmNpc = ab.LoadAsset<GameObject>(_name);
+			_gmNpc = Clone.Find(c => GetLower(c.name) == _name.Split('.')[0]);
 		}
 		catch(System.Exception ex)
 		{

@@ -653,7 +653,7 @@ public class DownloadAssetBundle : MonoBehaviour
         GameObject npcObj = null;
         try
         {
-            npcObj = ab.LoadAsset<GameObject>(_name);
+            npcObj = Clone.Find(c => GetLower(c.name) == _name.Split('.')[0]);
         }
         catch (Exception ex)
         {

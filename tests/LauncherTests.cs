@@ -224,6 +224,20 @@ public class LauncherTests
         Assert.True(GameManager.gm.isStartRunGame);
     }
 
+    [Fact]
+    public void L4_OpenDownload_ClonesTheFirstDownloadedModel()
+    {
+        using var s = new Session("SpaceGuard");
+        WaitFor(s, () => GameManager.gm.isStartRunGame);
+        s.Do("send DownloadAssetBundle OpenDownload");
+        Assert.Contains(Host.SceneObjects, g => g.name == Object.FindObjectOfType<DownloadAssetBundle>().Clone[0].name + "(Clone)");
+        s.Start("0");
+        s.Do("send LoadGameManager playGame 3");
+        WaitFor(s, () => PlayerPrefs.HasKey("allGame3"));
+        s.Do("send DownloadAssetBundle1 OpenDownload");
+        Assert.Contains(Host.SceneObjects, g => g.name == "gameui(Clone)");
+    }
+
     [Theory]
     [InlineData("0")]
     [InlineData("SpaceGuard")]
