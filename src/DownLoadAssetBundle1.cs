@@ -185,6 +185,10 @@ public class DownloadAssetBundle1 : MonoBehaviour
 	{
 		assetBundleList = _assetbundleName;
 		m_assetPath = serverAddress + "/a_resource/ar_resource/StreamingAssets/"+assetBundleList+"/"+assetBundleList;
+		nameList.Clear ();
+		downloadID1 = 0;
+		downloadID = 0;
+		myAssetBundleListNum = 0;
 		DownloadStart ();
 	}
 
@@ -659,6 +663,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 					finish(assetBundleManifest);
 				}
 			}
+			www.Dispose();
 		}
 	}
 

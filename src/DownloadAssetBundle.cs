@@ -199,6 +199,10 @@ public class DownloadAssetBundle : MonoBehaviour
 
         assetBundleList = _assetbundleName;
             m_assetPath = serverAddress + "/game/a_resource/ar_resource/StreamingAssets/" + assetBundleList + "/" + assetBundleList;
+            nameList.Clear();
+            downloadID1 = 0;
+            downloadID = 0;
+            myAssetBundleListNum = 0;
 
             DownloadStart();
     }
@@ -592,6 +596,7 @@ public class DownloadAssetBundle : MonoBehaviour
 				finish(dp);
 			}
 		}
+		www.Dispose();
 	}
 
 
@@ -830,7 +835,8 @@ public class DownloadAssetBundle : MonoBehaviour
         }
         foreach (AssetBundle bundle in dpsBundles)
         {
-            bundle.Unload(false);
+            if (bundle != null)
+                bundle.Unload(false);
         }
 
 		Debug.Log ("本次加载用时：" + (Time.time - time));
