@@ -1291,6 +1291,8 @@ public class ShootManager : MonoBehaviour {
 		losePauel.alpha = 0;
 		score = 0;
 		curHP = maxHP;
+		isGameOver = false;
+		isWin = false;
 		RefrushWave();
 		SetAmmo_out();
 		SetHP_out(0);
@@ -1367,7 +1369,7 @@ public class ShootManager : MonoBehaviour {
 	{
 		if(allMonster.Count > 0)
 		{
-			for(int i=0;i<allMonster.Count;i++)
+			for(int i=allMonster.Count-1;i>=0;i--)
 			{
 				allMonster[i].Death();
 			}

@@ -214,6 +214,24 @@ public class MonsterHuntTests
     }
 
     [Fact]
+    public void M4_ResetAfterLossOrWinPlaysOnAnew()
+    {
+        using var s = Level3();
+        M.Hitby(200);
+        s.Do("send ShootManager FailReset", "send ShootManager ResetGame", "wait 2.5");
+        Assert.Equal(4, M.allMonster.Count);                          // the old wave gone, the first anew
+        M.Hitby(10);
+        Assert.Equal(90, M.curHP);
+        Assert.DoesNotContain("scene:", s.Do("gun b"));               // a reload, not the way out
+        M.curWave = M.maxWave;
+        KillAll(s);
+        s.Do("wait 2");
+        Assert.True(M.isWin);
+        s.Do("send ShootManager ResetGame", "wait 2.5");
+        Assert.DoesNotContain("scene:", s.Do("gun a"));               // a shot, not the next level
+    }
+
+    [Fact]
     public void M4_TimeOutLoses()
     {
         using var s = Level3();
