@@ -1330,7 +1330,6 @@ public class ShootManager : MonoBehaviour {
 		}
 		if(curDef <= 0)
 		{
-			curHP -= _demage;
 			SetHP_MP_DEF(0);
 			def_eff.transform.parent.GetComponent<UITexture>().alpha = 0f;
 			isDef = false;
