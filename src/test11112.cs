@@ -162,11 +162,11 @@ public class test11112 : MonoBehaviour {
                             {
                                 nav.enabled = true;
 		                        nav.SetDestination(moveDir.position);
-                                if (moveDistance > moveDistance_max)
-                                {
-                                    isMoveDistance = true;
-                                    moveDistance = 0;
-                                }
+                            }
+                            if (moveDistance > moveDistance_max)
+                            {
+                                isMoveDistance = true;
+                                moveDistance = 0;
                             }
                         }
                         else

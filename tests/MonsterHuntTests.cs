@@ -134,6 +134,17 @@ public class MonsterHuntTests
     }
 
     [Fact]
+    public void M3_MonsterBornWithNoMoveDirectionStopsAndAttacks()
+    {
+        using var s = Level3();
+        foreach (var m in M.allMonster) m.gameObject.SetActive(false);
+        s.Do("send ShootManager BirthNPC_start");
+        int hp = M.curHP;
+        Assert.Contains("hit", s.Do("wait 12"));
+        Assert.True(M.curHP < hp);
+    }
+
+    [Fact]
     public void M3_ShieldBeforeHPAndHealAfterCooldown()
     {
         using var s = Level3();
