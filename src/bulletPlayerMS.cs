@@ -100,7 +100,7 @@ public class bulletPlayerMS : MonoBehaviour {
         if (other.CompareTag("npc"))
         {
             
-                other.GetComponent<HitBodyManager>().Hitby(20,transform.position);
+                other.GetComponent<HitBodyManager>().Hitby(demage,transform.position);
             
             Destroy(gameObject);
             ShootManager.sManager.PlayAudio(6);

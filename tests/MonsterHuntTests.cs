@@ -177,9 +177,9 @@ public class MonsterHuntTests
         Assert.Contains("ammo: \"40/40\"", s.Do("show"));
         s.Do("gun c");
         Assert.All(M.allMonster, m => Assert.Equal(100, m.curHP));   // cooling down
-        s.Do("wait 21", "gun c", "wait 2");                          // the big skill is the pistol's
-        // one shell a monster (a shell may strike a monster standing in another's way)
-        Assert.True(M.allMonster.Sum(m => m.maxHP - m.curHP) >= 20 * M.allMonster.Count);
+        s.Do("track lost", "wait 21", "track found", "gun c", "wait 2");   // the big skill is the pistol's; the monsters still apart
+        // one shell a monster, striking one part or two (head and hand) with the pistol's damage
+        Assert.All(M.allMonster, m => Assert.InRange(m.maxHP - m.curHP, 10, 20));
         s.Do("gun d", "gun a", "gun a");
         Assert.True(GameObject.Find("Main Camera").transform.Find("fireTX").gameObject.activeSelf);
         s.Do("gun j");
