@@ -64,6 +64,8 @@ public class MsChooseUI : MonoBehaviour
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		jo.Call("unitySetEnterOrExit","1");
+		jo.Dispose();
+		jc.Dispose();
 		
 		Invoke ("QuitGame1", 1f);
 	}

@@ -331,6 +331,7 @@ public class test11112 : MonoBehaviour {
         else
         {
             bm = Instantiate(bulletList[0], shoot_pos.position, Quaternion.identity) as BulletManager;
+            bm.SetDemage(demage);
             bm.Init(target,0,1);
         }
     }
