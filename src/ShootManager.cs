@@ -551,12 +551,12 @@ public class ShootManager : MonoBehaviour {
 		
 		if(curGunID == 0)
 		{
-			curHP +=100;
+			curHP = Mathf.Min(curHP + 100, maxHP);
 			hp_ut.fillAmount = (float)curHP /(float)maxHP;
 		}
 		else
 		{
-			curHP += 200;
+			curHP = Mathf.Min(curHP + 200, maxHP);
 			hp_ut.fillAmount = (float)curHP /(float)maxHP;
 		}
 		isReHP = false;

@@ -158,10 +158,10 @@ public class MonsterHuntTests
         s.Do("gun h");
         Assert.Equal(90, M.curHP);                                    // still cooling down
         s.Do("wait 31", "gun h");
-        Assert.Equal(190, M.curHP);
+        Assert.Equal(100, M.curHP);
         M.Hitby(2990);                                                // the shield used up: a hit costs its damage once
         M.Hitby(10);
-        Assert.Equal(180, M.curHP);
+        Assert.Equal(90, M.curHP);
     }
 
     [Fact]
