@@ -1,8 +1,8 @@
 /*
- * Moves a projectile toward its Target every frame, and on trigger contact applies damage that
- * depends on id. With id 1 it damages a monster and is removed at once. With id 3 it also spawns a
- * short fire burst. With id 2 it lowers the headquarters health through the game manager and
- * briefly recolours the Shuijing material.
+ * Moves a projectile toward its Target every frame, and is removed once Target is gone. On trigger
+ * contact it applies damage that depends on id. With id 1 it damages the monster hit and is removed
+ * at once. With id 3 it also spawns a short fire burst, once. With id 2 it lowers the headquarters
+ * health through the game manager and briefly recolours the Shuijing material.
  */
 using UnityEngine;
 
@@ -27,6 +27,11 @@ public class Bullet : MonoBehaviour {
 	void Start () {}
 	void Update () {
 
+		if (Target == null)
+		{
+			Destroy(this.gameObject);
+			return;
+		}
 		// The bullet turns to face Target before each step, so its path bends to follow a moving
 		// target.
 		transform.LookAt (Target);
@@ -37,10 +42,8 @@ public class Bullet : MonoBehaviour {
 	{
 		if (other.gameObject.tag == "Monster"&&id==1)
 		{
-			// Damage is applied to Target's Moveing rather than to the collider that was touched,
-			// so the monster hit and the monster damaged can be different objects.
-			float Hp = Target.GetComponent<Moveing> ().MonsterHP - Aggressivity;
-			Target.GetComponent<Moveing>().SetMonsterHP(Hp);
+			float Hp = other.gameObject.GetComponent<Moveing> ().MonsterHP - Aggressivity;
+			other.gameObject.GetComponent<Moveing>().SetMonsterHP(Hp);
 			Destroy (this.gameObject);
 			
 		}
@@ -48,10 +51,12 @@ public class Bullet : MonoBehaviour {
 		if (other.gameObject.tag == "Monster" && id == 3)    
 		{   
 			GameObject go = Instantiate(FireSputtering, other.gameObject.transform.position, Quaternion.identity);
-			float Hp = Target.GetComponent<Moveing>().MonsterHP - Aggressivity;
-			Target.GetComponent<Moveing>().SetMonsterHP(Hp); 
+			float Hp = other.gameObject.GetComponent<Moveing>().MonsterHP - Aggressivity;
+			other.gameObject.GetComponent<Moveing>().SetMonsterHP(Hp); 
 			Destroy(go,1.5f);
-			// The 1.6 s delay keeps the bullet alive slightly longer than the 1.5 s fire effect.
+			// The 1.6 s delay keeps the bullet alive slightly longer than the 1.5 s fire effect;
+			// its collider is off meanwhile, so it hits only once.
+			GetComponent<Collider>().enabled = false;
 			Destroy(this.gameObject,1.6f);
 		}
 

@@ -1,9 +1,9 @@
 /*
- * Runs a support tower that targets monsters inside its trigger. Monsters that enter are queued in
- * Monster, and while IsAttack is true the tower attacks the front entry every 2 seconds. TowerID
- * selects the attack and the manager flag that must be on. Towers 1 and 3 launch homing Bullets,
- * and tower 2 points a lightning effect at the target and removes 150 HP at once. The manager
- * calls RemoveTarget on every tower when a monster dies.
+ * Runs a support tower that targets monsters inside its trigger. Live monsters that enter are
+ * queued once in Monster, and while IsAttack is true the tower attacks the front entry every 2 s.
+ * TowerID selects the attack and the manager flag that must be on. Towers 1 and 3 launch homing
+ * Bullets, and tower 2 points a lightning effect at the target and removes 150 HP at once. The
+ * manager calls RemoveTarget on every tower when a monster dies.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -45,7 +45,9 @@ public class TowerAttack : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == "Monster")
+        // A monster's collider turned on again (the marker found after being lost) enters again:
+        // it is queued once, and only while alive.
+        if (other.gameObject.tag == "Monster" && !Monster.Contains(other.gameObject) && other.gameObject.GetComponent<Moveing>().MonsterHP > 0)
        {
             Monster.Add(other.gameObject);
             IsAttack = true;
@@ -53,10 +55,10 @@ public class TowerAttack : MonoBehaviour {
     }
 	public void RemoveTarget(GameObject obj)
     {
-        if (TowerID == 2)
+        if (TowerID == 2 && Monster.Count > 0 && Monster[0] == obj)
         {
-            // Whenever any monster dies, the electric tower's lightning is pointed back at
-            // shuijing.
+            // When the front monster, the lightning's target, dies, the lightning is pointed back
+            // at shuijing.
             Electric.GetComponent<UVChangLightning>().SetTarget(shuijing);
         }
         Monster.Remove(obj);
@@ -66,8 +68,7 @@ public class TowerAttack : MonoBehaviour {
     {
         if (other.gameObject.tag == "Monster"&&Monster.Count>0)
         {
-			// Removes the oldest entry, which need not be the monster that left.
-			Monster.Remove (Monster[0]);
+			Monster.Remove (other.gameObject);
             IsAttack = false;
 		}
     }

@@ -161,6 +161,20 @@ public class TowerDefenceTests
     }
 
     [Fact]
+    public void T3_AfterAPauseTowersQueueEachLiveMonsterOnceAndAFireBallHitsOnce()
+    {
+        using var s = Start("fs2");
+        s.Do("track found", "wait 14", "gun a");
+        s.Do("track lost", "wait 1", "track found", "wait 0.2");
+        var electric = Host.SceneObjects.First(g => g.name == "ElectricTowerRange").GetComponent<TowerAttack>();
+        Assert.Equal(2, electric.Monster.Count);
+        Assert.All(electric.Monster, m => Assert.True(m.GetComponent<Moveing>().MonsterHP > 0));
+        M.FireCooling.fillAmount = 0;
+        s.Do("gun e", "wait 2.5");
+        Assert.Single(Host.SceneObjects, g => g.name == "FireBurst(Clone)");
+    }
+
+    [Fact]
     public void T3_TowerClosesAfterTenSecondsThoughAWaveEndsMeanwhile()
     {
         using var s = Start();
