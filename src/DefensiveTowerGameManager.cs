@@ -4,8 +4,9 @@
  * and repeats JustCreat every 7 seconds. JustCreat spawns one monster per spawn point, and
  * sometimes a boss, until _monsterDegree reaches WaveNum. Moveing raises WaveNum and WaveAdd when
  * the last clone dies, and Update then shows the banner for the next wave. Update also redraws the
- * health bars, fires on Fire1 and, once tower HP is gone, schedules WhichTrue, which shows the
- * result screen. Each support tower opens for 10 seconds only while its cooling image is empty.
+ * health bars, fires on Fire1 and, once tower HP is gone or wave 20 is cleared, schedules
+ * WhichTrue, which shows the result screen. Each support tower opens for 10 seconds only while its
+ * cooling image is empty.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -62,6 +63,7 @@ public class DefensiveTowerGameManager : MonoBehaviour {
     public float HeadTowerHp = 1000;//总部防御塔血量
     public Image BossHp;
     float Bosshp;
+    Moveing boss;
 	public Camera _cam;
 
 	public Text CurBulletnum;//当前子弹量
@@ -199,14 +201,14 @@ public class DefensiveTowerGameManager : MonoBehaviour {
             // while on waves 10, 15 and 20 a boss comes with every batch.
             if (_monsterDegree == WaveNum-1&&WaveNum == 5 || WaveNum == 10 || WaveNum == 15 || WaveNum == 20)
             {
-                // t only places the spawn effect, at a spawn point chosen independently of the
-                // boss's own random position.
+                // t picks the boss position, and the spawn effect shows there with the boss.
                 int t = UnityEngine.Random.Range(0, BossPostion.Length);
-                GameObject bo = Instantiate(BossMonster[UnityEngine.Random.Range(0, BossMonster.Count)], BossPostion[UnityEngine.Random.Range(0, BossPostion.Length)].position, Quaternion.identity);
-                GameObject bo1 = Instantiate(MonsterEff[1], MonsterCreat[t].position, Quaternion.identity);
+                GameObject bo = Instantiate(BossMonster[UnityEngine.Random.Range(0, BossMonster.Count)], BossPostion[t].position, Quaternion.identity);
+                GameObject bo1 = Instantiate(MonsterEff[1], BossPostion[t].position, Quaternion.identity);
                 BossHp.fillAmount = bo.GetComponent<Moveing>().MonsterHP;
                 bo.GetComponent<Moveing>().SetmonsterAttack(_BossAttack);
                 bo.GetComponent<Moveing>().SetMonsterHP(_BossHp);
+                boss = bo.GetComponent<Moveing>();
                 Destroy(bo1, 2);
             }
             // After the WaveNum-th batch the repeating call stops and the counter resets, which
@@ -224,9 +226,9 @@ public class DefensiveTowerGameManager : MonoBehaviour {
     }
   
     /// <summary>
-    /// Invoked 3 s after Update detects the tower's death. HP at or below 0 shows the failure panel
-    /// and any other value shows the success panel, each filled with the wave count, remaining
-    /// health and play time.
+    /// Invoked 3 s after Update detects the tower's death or the clearing of wave 20. HP at or
+    /// below 0 shows the failure panel and any other value shows the success panel, each filled
+    /// with the wave count, remaining health and play time.
     /// </summary>
     void WhichTrue()
     {
@@ -324,6 +326,11 @@ public class DefensiveTowerGameManager : MonoBehaviour {
         {
             return;
         }
+        // The boss bar follows the latest boss, and keeps its last value once that boss is gone.
+        if (boss != null)
+        {
+            Bosshp = boss.MonsterHP;
+        }
         BossHp.fillAmount = Bosshp / 1000;
         // Example: HeadTowerHp 650 gives a fill of 0.65.
         TowerHp.fillAmount = HeadTowerHp / 1000;
@@ -339,6 +346,14 @@ public class DefensiveTowerGameManager : MonoBehaviour {
             Invoke("WhichTrue",3);
             IsOver = true;
 
+        }
+        // Moveing raises WaveNum past 20 when wave 20's last monster dies: the game is won, and the
+        // success panel shows the 20 waves defended.
+        else if (WaveNum > 20)
+        {
+            WaveNum = 20;
+            Invoke("WhichTrue",3);
+            IsOver = true;
         }
         if (!IsOver)
         {

@@ -103,6 +103,7 @@ public class TowerDefenceTests
         for (int i = 0; i < 5; i++) { s.Do("send TowerCore JustCreat"); bosses[i] = Monsters("towerboss").Length; }
         Assert.Equal(new[] { 0, 0, 0, 1, 1 }, bosses);
         Assert.Equal(15, M.MonsterClone.Count);
+        Assert.Equal(0.5f, M.BossHp.fillAmount);
         M.WaveNum = 10;
         s.Do("send TowerCore JustCreat", "send TowerCore JustCreat");
         Assert.Equal(3, Monsters("towerboss").Length);
@@ -221,5 +222,18 @@ public class TowerDefenceTests
         s.Do("aim fs", "gun a", "wait 0.5");
         Assert.Equal(2, M.MonsterClone.Count);
         Assert.True(M.GameSimTime > clock);
+    }
+
+    [Fact]
+    public void T4_ClearingWaveTwentyWins()
+    {
+        using var s = Start("fs2");
+        s.Do("track found", "wait 3");
+        M.WaveNum = 20;
+        s.Do("gun a", "wait 4.3");
+        foreach (var _ in new[] { 1, 2 }) s.Do("aim fs2", "gun a", "wait 4.3");
+        Assert.True(M.IsOver);
+        s.Do("wait 3.1");
+        Assert.Equal("防 御 波 数：20", M.DefNum.text);
     }
 }
