@@ -66,12 +66,11 @@ namespace Vuforia
 		void Update()
 		{
 			if (OpenDEFTower == "DefTower" && TrackingOn && temp == id) {
-				// Fixed steps per frame, not scaled by time: at 60 fps 0.0003 drains 0.018 a
-				// second, emptying a full fill in about 56 seconds, and this drain continues while
-				// timeScale is 0.
-				DefensiveTowerGameManager.us.ElerictCooling.fillAmount -= 0.0003f;
-				DefensiveTowerGameManager.us.FireCooling.fillAmount -= 0.0003f;
-				DefensiveTowerGameManager.us.ArrowCooling.fillAmount -= 0.00035f;
+				// Scaled by time, as 0.0003 a frame at 60 fps: 0.018 a second empties a full fill
+				// in about 56 seconds, and the drain stops while timeScale is 0.
+				DefensiveTowerGameManager.us.ElerictCooling.fillAmount -= 0.018f * Time.deltaTime;
+				DefensiveTowerGameManager.us.FireCooling.fillAmount -= 0.018f * Time.deltaTime;
+				DefensiveTowerGameManager.us.ArrowCooling.fillAmount -= 0.021f * Time.deltaTime;
 
 				// deltaTime is scaled, so this clock stops while timeScale is 0.
 				DefensiveTowerGameManager.us.GameSimTime += Time.deltaTime;
