@@ -263,9 +263,9 @@ public class EndlessUi : MonoBehaviour {
     void ListenCombe()
     {
         combe++;
+        isCombe = true;
         if (combe>=2)
         {
-            isCombe = true;
             Combing.SetBool("Comb", true);
             CombPic.sprite = CombSprite[combe - 2];
             if (combe ==5)

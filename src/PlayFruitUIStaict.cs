@@ -477,9 +477,9 @@ public class PlayFruitUIStaict : MonoBehaviour {
     void ListenCombe()
     {
         combe++;
+        isCombe = true;
         if (combe >= 2)
         {
-            isCombe = true;
             Combing.SetBool("Combe", true);
             CombPic.sprite = CombSprite[combe-2];
             if (combe == 5)

@@ -160,6 +160,18 @@ public class EndlessTests
     }
 
     [Fact]
+    public void F5_HitsOnShotsWithinASecondMakeACombo()
+    {
+        using var s = Play();
+        Shoot(s, "Apple");
+        Assert.False(EndlessUi.us.Combing.GetBool("Comb"));
+        s.Do("wait 0.3");
+        Shoot(s, "Lemon");
+        Assert.True(EndlessUi.us.Combing.GetBool("Comb"));
+        Assert.Equal("Comb2", EndlessUi.us.CombPic.sprite.name);
+    }
+
+    [Fact]
     public void F5_GunSkills_EachSpentOnUse_AndTheirEffectsEnd()
     {
         using var s = Play();
