@@ -398,7 +398,10 @@ public class PlayFruitUIStaict : MonoBehaviour {
         {
             PlayerPrefs.SetInt(GameID + (pass - 1), fenshu1);
         }
-        PlayerPrefs.SetInt(GameID + pass, starPass[pass]);
+        if (!PlayerPrefs.HasKey(GameID + pass))
+        {
+            PlayerPrefs.SetInt(GameID + pass, starPass[pass]);
+        }
         fenshu1 = 0;
     }
 

@@ -171,6 +171,19 @@ public class FruitTests
     }
 
     [Fact]
+    public void F3_LevelPassedAgainKeepsTheNextLevelsBest()
+    {
+        using var s = Wave();
+        PlayerPrefs.SetInt("Fruit1", 250);
+        At(s, Top(0) + 0.1f);
+        (Spawner.WaveNum, Ui.fenshu1) = (20, Scenes.FruitOne);
+        At(s, Top(1));
+        s.Do("click", "wait 2.1", "click", "wait 2.1");
+        Assert.Equal(1, Ui.pass);
+        Assert.Equal(250, PlayerPrefs.GetInt("Fruit1"));
+    }
+
+    [Fact]
     public void F3_LevelFailedShowsTheShortfallAndRetries()
     {
         using var s = Wave();
