@@ -100,7 +100,7 @@ public class EndlessUi : MonoBehaviour {
         {
             for (int i = 0; i < Lock.Length; i++)
             {
-                Lock[i].color = new Color(255, 255, 255, 197f);
+                Lock[i].color = new Color(255, 255, 255, 197f / 255);
             }
         }
     }
@@ -293,6 +293,7 @@ public class EndlessUi : MonoBehaviour {
                     IsShoot = false;
                     BulletDefect.SetActive(true);
                     Bullet.text = (0).ToString();
+                    return;
                 }
                 else
                 {

@@ -11,9 +11,11 @@ public class FruitModeShoot : MonoBehaviour
 	/// </summary>
 	public void QuitGame()
 	{
-		AndroidJavaClass ajClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ajObject = ajClass.GetStatic<AndroidJavaObject>("currentActivity");
-		ajObject.Call("unitySetEnterOrExit", new object[]{"1"});
+		using (AndroidJavaClass ajClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject ajObject = ajClass.GetStatic<AndroidJavaObject>("currentActivity"))
+		{
+			ajObject.Call("unitySetEnterOrExit", new object[]{"1"});
+		}
 		
 		Invoke("QuitGame1", 1);
 	}

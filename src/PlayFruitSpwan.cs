@@ -33,7 +33,7 @@ public class PlayFruitSpwan : MonoBehaviour
 
     public Rigidbody tempRigid;
 
-    public int Limti1;//生成屏蔽数
+    public int Limti1 = 100;//生成屏蔽数
 
     public Transform Pos;
 	// Use this for initialization

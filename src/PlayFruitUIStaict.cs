@@ -144,7 +144,7 @@ public class PlayFruitUIStaict : MonoBehaviour {
         {
             for (int i = 0; i < Lock.Length; i++)
             {
-                Lock[i].color = new Color(255, 255, 255, 197);
+                Lock[i].color = new Color(255, 255, 255, 197 / 255f);
             }
         }
     }
@@ -524,6 +524,7 @@ public class PlayFruitUIStaict : MonoBehaviour {
                     IsShoot = false;
                     BulletDefect.SetActive(true);
                     Bullet.text = 0.ToString();
+                    return;
                 }
                 else
                 {
@@ -562,7 +563,7 @@ public class PlayFruitUIStaict : MonoBehaviour {
                     }
                     else if (hit[i].collider.gameObject.name == "WaveWatermelon(Clone)"
                         || hit[i].collider.gameObject.name == "Bull(Clone)"
-                        || hit[i].collider.gameObject.name == "Xiaochouyu(Clone)")
+                        || hit[i].collider.gameObject.name == "Xiaohuangyu(Clone)")
                     {
                         HitFruit(hit[i].collider.transform.position, hit[i].collider.gameObject, 2, 3);
                         ListenCombe();
@@ -685,7 +686,7 @@ public class PlayFruitUIStaict : MonoBehaviour {
                     }
                     else if (hit[i].collider.gameObject.name == "WaveWatermelon(Clone)"
                         || hit[i].collider.gameObject.name == "Bull(Clone)"
-                        || hit[i].collider.gameObject.name == "Xiaochouyu(Clone)")
+                        || hit[i].collider.gameObject.name == "Xiaohuangyu(Clone)")
                     {
                         HitFruit(hit[i].collider.transform.position, hit[i].collider.gameObject, 2, 3);
                         ListenCombe();
