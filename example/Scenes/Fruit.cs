@@ -24,7 +24,7 @@ public static partial class Scenes
         new FruitGame { id = "Fruit", index = 3, menu = "Fruit", picker = "WaveChoose", wave = "Play", endless = "EndlessFire", bundle = "GameAssetFruitAndroid", load = LT.水果,
             names = new[] { "WaveApple", "WaveLemon", "WaveWatermelon", "WaveBanana", "WaveOrange", "WaveCoconut", "WaveGrape", "WaveHamimelon", "WaveKiwifruit", "WavePear", "WavePineapple" } },
         new FruitGame { id = "Fish", index = 4, menu = "FishInfer", picker = "FishChoose", wave = "FishWave", endless = "FishEndlessFire", bundle = "GameAssetFishAndroid", load = LT.鱼,
-            names = new[] { "Cheyu", "Jinqiangyu", "Xiaochouyu", "Dinianyu", "Shuzi", "Fangyu", "Haigui", "Hetun", "Xiaolvyu", "Tianshiyu", "Xiaochouyu" } },
+            names = new[] { "Cheyu", "Jinqiangyu", "Xiaohuangyu", "Dinianyu", "Shuzi", "Fangyu", "Haigui", "Hetun", "Xiaolvyu", "Tianshiyu", "Xiaochouyu" } },
         new FruitGame { id = "Animals", index = 5, menu = "AnimalsInfer", picker = "AnimalsChoose", wave = "AnimalsWave", endless = "AnimalsEndless", bundle = "GameAssetAnimalAndroid", load = LT.动物,
             names = new[] { "Hourse", "Rooster", "Bull", "Rabbit", "Pig", "Sheep", "Chick", "Goat", "Duck", "Hen", "Cow" } },
     };
