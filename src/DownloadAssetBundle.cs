@@ -382,12 +382,12 @@ public class DownloadAssetBundle : MonoBehaviour
 
 
             AssetBundle ab1 = www.assetBundle;
-            AssetBundleManifest dp = ab1.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+            AssetBundleManifest manifest = ab1.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
 
             if (downloadID1 == 0)
             {
 
-                assetNameList = dp.GetAllAssetBundles();
+                assetNameList = manifest.GetAllAssetBundles();
                 maxAssetLenth = assetNameList.Length;
 
                 if (loadType == LOADTYPE.主加载)
@@ -590,10 +590,10 @@ public class DownloadAssetBundle : MonoBehaviour
 
 
             ab1.Unload(false);
-            Debug.Log(dp);
+            Debug.Log(manifest);
 			if (finish != null)
 			{
-				finish(dp);
+				finish(manifest);
 			}
 		}
 		www.Dispose();
@@ -648,7 +648,7 @@ public class DownloadAssetBundle : MonoBehaviour
 
     public void OpenDownload()
     {
-        GameObject tetds = CloneNPC(nameList[0], transform , new Vector3(0, 0, 0));
+        GameObject npcClone = CloneNPC(nameList[0], transform , new Vector3(0, 0, 0));
 
     }
 

@@ -632,10 +632,10 @@ public class EndlessUi : MonoBehaviour {
 
     void CreatWZ(int index)
     {
-        GameObject Positon = Instantiate(ListWZ[index], fruit, Random.rotation);
-        Positon.transform.position = new Vector3(fruit.x, fruit.y, fruit.z);
+        GameObject effect = Instantiate(ListWZ[index], fruit, Random.rotation);
+        effect.transform.position = new Vector3(fruit.x, fruit.y, fruit.z);
 
-        Destroy(Positon, 2);
+        Destroy(effect, 2);
     }
 
 

@@ -46,15 +46,15 @@ public class MsChooseUI : MonoBehaviour
 	/// With 2 stars, 0.669 of the three-star strip is filled; values outside 0–3 leave the fill
 	/// unchanged.
 	/// </summary>
-	public void Init (int _level)
+	public void Init (int _star)
 	{
-		if (_level == 1) {
+		if (_star == 1) {
 			starList.fillAmount = 0.338f;
-		} else if (_level == 2) {
+		} else if (_star == 2) {
 			starList.fillAmount = 0.669f;
-		} else if (_level == 3) {
+		} else if (_star == 3) {
 			starList.fillAmount = 1f;
-		} else if (_level == 0) {
+		} else if (_star == 0) {
 			starList.fillAmount = 0;
 		}
 	}

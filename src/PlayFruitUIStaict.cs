@@ -7,7 +7,7 @@ public class PlayFruitUIStaict : MonoBehaviour {
     public static PlayFruitUIStaict us;
     public bool isOver;
     public GameObject starobj;
-    private FruitDes ffff;
+    private FruitDes fruitDes;
     public Transform BackGound;
     public List<Transform> Backups = new List<Transform>();
     public List<Sprite> CombSprite = new List<Sprite>();
@@ -630,8 +630,8 @@ public class PlayFruitUIStaict : MonoBehaviour {
                         Vector3 fruitPos = hit[i].collider.gameObject.transform.position;
                         Destroy(hit[i].collider.gameObject);
                         _audio.PlayOneShot(impact[6]);
-                        GameObject waCQDs = Instantiate(ListWZ[11], fruitPos, Random.rotation);
-                        waCQDs.transform.position = new Vector3(fruitPos.x, fruitPos.y, fruitPos.z);
+                        GameObject effect = Instantiate(ListWZ[11], fruitPos, Random.rotation);
+                        effect.transform.position = new Vector3(fruitPos.x, fruitPos.y, fruitPos.z);
                         StarNum.text = Starnum.ToString();
                     }
                 }
@@ -753,8 +753,8 @@ public class PlayFruitUIStaict : MonoBehaviour {
                         Vector3 fruitPos = hit[i].collider.gameObject.transform.position;
                         Destroy(hit[i].collider.gameObject);
                         _audio.PlayOneShot(impact[6]);
-                        GameObject waCQDs = Instantiate(ListWZ[11], fruitPos, Random.rotation);
-                        waCQDs.transform.position = new Vector3(fruitPos.x, fruitPos.y, fruitPos.z);
+                        GameObject effect = Instantiate(ListWZ[11], fruitPos, Random.rotation);
+                        effect.transform.position = new Vector3(fruitPos.x, fruitPos.y, fruitPos.z);
                         StarNum.text = Starnum.ToString();
                     }
                 }
@@ -790,8 +790,8 @@ public class PlayFruitUIStaict : MonoBehaviour {
 
     public void CreatWZ(int index)
     {
-        GameObject waCQD = Instantiate(ListWZ[index], fruit, Random.rotation);
-        waCQD.transform.position = new Vector3(fruit.x, fruit.y, fruit.z);
-        Destroy(waCQD, 2f); 
+        GameObject effect = Instantiate(ListWZ[index], fruit, Random.rotation);
+        effect.transform.position = new Vector3(fruit.x, fruit.y, fruit.z);
+        Destroy(effect, 2f); 
     }
 }

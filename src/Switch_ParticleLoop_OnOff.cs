@@ -16,9 +16,9 @@ public class Switch_ParticleLoop_OnOff : MonoBehaviour {
 
 	void loopEffectControl(bool setLoop)
 	{
-		foreach (Transform GetBackgroundGameObject in transform) {
+		foreach (Transform child in transform) {
 
-			ParticleSystem[] allParticle = GetBackgroundGameObject.GetComponentsInChildren<ParticleSystem> (true);
+			ParticleSystem[] allParticle = child.GetComponentsInChildren<ParticleSystem> (true);
 
 			foreach (ParticleSystem thisParticle in allParticle) {
 				
