@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using UnityEngine;
-using System.Collections;
 
 public class DownloadAssetBundle1 : MonoBehaviour
 {
@@ -832,12 +830,12 @@ public class DownloadAssetBundle1 : MonoBehaviour
 			else {
 
 				AssetBundle bundle = www.assetBundle;
-				string asssName = fileName;
+				string assetName = fileName;
 
-				if (asssName.LastIndexOf('.') >= 0)
-					asssName = asssName.Substring(0,asssName.LastIndexOf('.'));
-				if (asssName.LastIndexOf('/') >= 0)
-					asssName = asssName.Substring(asssName.LastIndexOf('/')+1);
+				if (assetName.LastIndexOf('.') >= 0)
+					assetName = assetName.Substring(0,assetName.LastIndexOf('.'));
+				if (assetName.LastIndexOf('/') >= 0)
+					assetName = assetName.Substring(assetName.LastIndexOf('/')+1);
 
 
 				downloadID++;
@@ -914,7 +912,7 @@ public class DownloadAssetBundle1 : MonoBehaviour
 					msUS.value =  (float)downloadID / (float)maxAssetLenth;
 				}
 
-				GameObject asset = bundle.LoadAsset<GameObject>(asssName);
+				GameObject asset = bundle.LoadAsset<GameObject>(assetName);
 
 				Clone.Add(asset);
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using System.Runtime.InteropServices;
 using UnityEngine.SceneManagement;
-using System.Collections;
 
 public class GameManager : MonoBehaviour
 {

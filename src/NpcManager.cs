@@ -442,7 +442,7 @@ public class NpcManager : MonoBehaviour
             myIcon.transform.position = tv_vec3;
         }
         _hpText = (TextManager)Instantiate(hpText);
-        _hpText.Init((int)(max_HP), pos2);//头顶HP
+        _hpText.Init(max_HP, pos2);//头顶HP
         if (isShow)
         {
             _hpText.GetComponent<UISprite>().alpha = 1;
