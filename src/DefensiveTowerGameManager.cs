@@ -58,7 +58,7 @@ public class DefensiveTowerGameManager : MonoBehaviour {
 	public AudioClip[] _audioList;//音效集合
     public AudioSource _audio;//音效控制器
     /// <summary>
-    /// The health bars divide this value by 1000, so 1000 is also the value of a full bar.
+    /// The tower's health bar divides this value by 1000, so 1000 is also the value of a full bar.
     /// </summary>
     public float HeadTowerHp = 1000;//总部防御塔血量
     public Image BossHp;

@@ -165,7 +165,7 @@ public class Moveing : MonoBehaviour
 	{                        
 		// All four cases stop the monster the same way: disable the agent, add a NavMeshObstacle
 		// so that agents arriving later steer around it, face the exit point and set Idle. Only
-		// the attack flag that gets armed differs.
+		// the tag checked and the attack flag that gets armed differ.
 		switch (id)                                              
 		{                                                                       
 			case 1:                                                              

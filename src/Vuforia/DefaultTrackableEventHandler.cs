@@ -66,8 +66,8 @@ namespace Vuforia
 		void Update()
 		{
 			if (OpenDEFTower == "DefTower" && TrackingOn && temp == id) {
-				// Scaled by time, as 0.0003 a frame at 60 fps: 0.018 a second empties a full fill
-				// in about 56 seconds, and the drain stops while timeScale is 0.
+				// Scaled by time: 0.018 a second empties a full fill in about 56 seconds (the
+				// arrows' 0.021 in about 48), and the drain stops while timeScale is 0.
 				DefensiveTowerGameManager.us.ElerictCooling.fillAmount -= 0.018f * Time.deltaTime;
 				DefensiveTowerGameManager.us.FireCooling.fillAmount -= 0.018f * Time.deltaTime;
 				DefensiveTowerGameManager.us.ArrowCooling.fillAmount -= 0.021f * Time.deltaTime;
